@@ -1,0 +1,38 @@
+using PinPadService.Dsk.Extentions;
+using PinPadService.Enums;
+using PinPadService.Interfaces;
+
+namespace PinPadService.Models
+{
+    /// <summary>
+    /// Represents amount cash back response of DSK pin pad
+    /// </summary>
+    internal class DskPinPadAmountCashBackResponse : DskPinPadAmountResponse
+    {
+        private decimal? cashBask;
+
+        /// <summary>
+        /// Gets cash back value of the transaction
+        /// </summary>
+        public decimal CashBack
+        {
+            get
+            {
+                if (!cashBask.HasValue)
+                {
+                    if (Data.ContainsKey(DskPinPadDataEnum.SecondaryAmount))
+                    {
+                        var amountValue = (decimal)Data[DskPinPadDataEnum.SecondaryAmount].Convert();
+                        cashBask = amountValue / 100;
+                    }
+                    else
+                    {
+                        cashBask = decimal.Zero;
+                    }
+                }
+
+                return cashBask.Value;
+            }
+        }
+    }
+}

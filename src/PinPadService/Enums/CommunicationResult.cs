@@ -1,0 +1,11 @@
+namespace PinPadService.Enums
+{
+    public enum CommunicationResult
+    {
+        Approved,
+        Declined,
+        Error,
+        TryOther,
+        TryAgain
+    }
+}

@@ -1,0 +1,33 @@
+namespace PinPadService.Enums
+{
+    public enum MyPosCommandEnum
+    {
+        PURCHASE,
+        COMPLETE_TX,
+        CANCEL_TX,
+        COMPLETE_PREAUTH,
+        CANCEL_PREAUTH,
+        REVERSAL,
+        REFUND,
+        GET_STATUS,
+        PRINT_EXT,
+        ACTIVATE,
+        UPDATE,
+        REPRINT_RECEIPT,
+        DEACTIVATE,
+        GET_CERTIFICATE,
+        INIT,
+        END_INIT,
+        PROCESS,
+        PING,
+        GET_REPORT,
+        REBOOT,
+        GIFTCARD_ACTIVATION,
+        GIFTCARD_DEACTICATION,
+        VENDING_PURCHASE,
+        PAYMENT_REQUEST,
+        PAYMENT_REQUEST_REMINDER,
+        SEND_LOG,
+        VENDING_READY
+    }
+}

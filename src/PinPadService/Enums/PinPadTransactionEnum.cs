@@ -1,0 +1,13 @@
+namespace PinPadService.Enums
+{
+    enum PinPadTransactionEnum
+    {
+        TransactionDate = 0,
+        TransactionTime,
+        TransactionAmount,
+        TransactionCashBack,
+        TransactionTip,
+        TransactionReference,
+        TransactionAuthorizationCode,
+    }
+}

@@ -1,0 +1,8 @@
+namespace PinPadService.Enums
+{
+    public enum PinPadTypePaymentsEnum
+    {
+        Card,
+        QRcode
+    }
+}

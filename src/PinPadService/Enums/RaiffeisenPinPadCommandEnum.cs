@@ -1,0 +1,17 @@
+namespace PinPadService.Enums
+{
+    enum RaiffeisenPinPadCommandEnum
+    {
+        HandShake,
+        Hold,
+        Purchase,
+        PurchaseCashBack,
+        VoidLast,
+        GetLoyaltyID,
+        Refund,
+        Preauthorization,
+        Completion,
+        MOTO,
+        VoidPrev
+    }
+}

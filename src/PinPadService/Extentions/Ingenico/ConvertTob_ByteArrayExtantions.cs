@@ -1,0 +1,20 @@
+using Common.Helpers;
+using PinPadService.Borica.Extentions;
+using PinPadService.Helpers.VivaWallet;
+using System;
+
+namespace PinPadService.Extentions.Ingenico
+{
+    static class ConvertTob_ByteArrayExtantions
+    {
+        internal static int Convert(this byte[] array)
+        {
+            while (array.Length < 4)
+            {
+                array.Merge(new byte[1]);
+            }
+            int ss = BitConverter.ToInt32(array, 0);
+            return ss;
+        }
+    }
+}

@@ -1,0 +1,36 @@
+namespace PinPadService.Models
+{
+    using System;
+    using Common;
+    using Common.Helpers;
+    using Common.Interfaces;
+    using Enums;
+    using PinPadService.Raiffeisen.Extentions;
+
+    internal class RaiffeisenPinPadAmountCashBackResponse : RaiffeisenPinPadResponse, IResponse
+    {
+        private decimal? cashBask;
+
+        public decimal CashBack
+        {
+            get
+            {
+                if (!cashBask.HasValue)
+                {
+                    if (Data.ContainsKey(RaiffeisenPinPadDataEnum.SecondaryAmount))
+                    {
+                        var data = (decimal)Data[RaiffeisenPinPadDataEnum.SecondaryAmount].Convert();
+                        cashBask = data / 100;
+                    }
+                    else
+                    {
+                        cashBask = decimal.Zero;
+                    }
+                }
+
+
+                return cashBask.Value;
+            }
+        }
+    }
+}

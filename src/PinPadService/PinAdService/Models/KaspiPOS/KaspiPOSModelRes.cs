@@ -1,0 +1,6 @@
+namespace PinPadService.Models.KaspiPOS
+{
+    internal class KaspiPOSQRModelRes {
+        public KaspiPOSQRModelRes() { }
+    }
+}

@@ -1,0 +1,12 @@
+using PinPadService.Enums;
+using PinPadService.Interfaces;
+using PinPadService.Resources;
+
+namespace PinPadService.Models.Manufacturer
+{
+    internal class KaspiPOSManufacturer : IPinPadManufacturer
+    {
+        public SupportedPinPadManufacturers Manufacturer => SupportedPinPadManufacturers.KaspiPOS;
+        public string Name => "KaspiPOS";
+    }
+}

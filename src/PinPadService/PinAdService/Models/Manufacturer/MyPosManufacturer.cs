@@ -1,0 +1,12 @@
+using PinPadService.Enums;
+using PinPadService.Interfaces;
+using PinPadService.Resources;
+
+namespace PinPadService.Models.Manufacturer
+{
+    internal class MyPosManufacturer : IPinPadManufacturer
+    {
+        public SupportedPinPadManufacturers Manufacturer => SupportedPinPadManufacturers.MyPos;
+        public string Name => "MyPos";
+    }
+}

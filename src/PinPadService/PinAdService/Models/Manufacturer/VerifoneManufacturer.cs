@@ -1,0 +1,12 @@
+using PinPadService.Enums;
+using PinPadService.Interfaces;
+using PinPadService.Resources;
+
+namespace PinPadService.Models.Manufacturer
+{
+    internal class VerifoneManufacturer : IPinPadManufacturer
+    { 
+        public SupportedPinPadManufacturers Manufacturer => SupportedPinPadManufacturers.Verifone;
+        public string Name => "Verifone";
+    }
+}

@@ -1,0 +1,24 @@
+using Common.Enums;
+using Common.Interfaces;
+using System.Collections.Generic;
+using PinPadService.Enums;
+using PinPadService.Serial.Databits;
+using PinPadService.Serial.Flowcontrols;
+using PinPadService.Serial.Parity;
+using PinPadService.Serial.Stopbits;
+
+namespace PinPadService.Interfaces
+{
+    public interface IDefaultPinPadConfiguration
+    {
+        ISupportedOS OSPlatform { get; }
+        SupportedPinPadsEnum PinPadType { get; }
+        string Name { get; }
+        IPinPadManufacturer МanufacturerInfo { get; }
+        bool IsBluetooth { get; }
+        bool IsLan { get; }
+        bool IsSerial { get; }
+        IDictionary<SupportedCommunicationEnum,IConfiguration> SupportedCommunication { get; }
+        ICollection<SupportedCountriesEnum> SupportedCountryEnums { get; }
+    }
+}

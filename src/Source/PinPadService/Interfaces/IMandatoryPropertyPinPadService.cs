@@ -1,0 +1,7 @@
+namespace PinPadService.Interfaces
+{
+    internal interface IMandatoryPropertyPinPadService
+    {
+        bool IsHasPrinter { get; }
+    }
+}

@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+using Common.Enums;
+using PinPadService.Enums;
+
+namespace PinPadService.Models.DefaultConfigurations.DatecsPinPads
+{
+    internal class DatecsBluePad5000DefaultPinPadConfiguration : DatecsStaticDefaultPinPadConfiguration
+    {
+        public override SupportedPinPadsEnum PinPadType => SupportedPinPadsEnum.DatecsBluePad5000;
+
+        public override string Name
+        {
+            get => "Datecs BluePad 5000";
+        }
+
+        public override ICollection<SupportedCountriesEnum> SupportedCountryEnums
+        {
+            get
+            {
+                if (supportedcountryEnums == null)
+                {
+                    supportedcountryEnums = new List<SupportedCountriesEnum>()
+                    {
+                        SupportedCountriesEnum.Bulgaria
+                    };
+                }
+                return supportedcountryEnums;
+            }
+        }
+    }
+}

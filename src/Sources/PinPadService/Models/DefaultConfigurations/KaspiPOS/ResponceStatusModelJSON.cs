@@ -1,0 +1,8 @@
+namespace PinPadService.Models.DefaultConfigurations.KaspiPOS
+{
+    public class ResponceStatusModelJSON
+    {
+        public string processID { get; set; }
+        public string status { get; set; }
+    }
+}

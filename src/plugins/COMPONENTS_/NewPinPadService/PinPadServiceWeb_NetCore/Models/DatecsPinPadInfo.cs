@@ -1,0 +1,9 @@
+using PinPadService.Enums;
+
+namespace PinPadService.Models
+{
+  class DatecsPinPadInfo : PinPadInfo<DatecsTerminalMode>
+  {
+
+  }
+}

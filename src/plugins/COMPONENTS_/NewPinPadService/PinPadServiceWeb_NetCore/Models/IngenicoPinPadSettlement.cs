@@ -1,0 +1,64 @@
+using System;
+using PinPadService.Enums.Ingenico;
+using PinPadService.Interfaces;
+using PinPadService.Models.Ingenico;
+using Common.Helpers;
+
+namespace PinPadService.Models
+{
+  class IngenicoPinPadSettlement : IngenicoPinPadResponse
+  {
+    protected TAG_EFT_SETTLEMENT_STATUS_ENUM? setlementStatus;
+
+    public virtual string[] States
+    {
+      get
+      {
+        if (!setlementStatus.HasValue)
+        {
+          return new string[0];
+        }
+        else
+        {
+          return new string[] { EnumHelper<TAG_EFT_SETTLEMENT_STATUS_ENUM>.GetName(setlementStatus.Value) };
+        }
+      }
+    }
+
+    private int? messageNumberResponse = null;
+
+
+    public int MessageNumberResponse
+    {
+      get
+      {
+        if (!messageNumberResponse.HasValue)
+        {
+          if (!Data.ContainsKey(IngenicoTagResponseEnum.TAG_EFT_MESSAGE_NUMBER))
+          {
+            messageNumberResponse = 0;
+          }
+          else
+          {
+            messageNumberResponse = Convert.ToInt32(BitConverter.ToString(Data[IngenicoTagResponseEnum.TAG_EFT_MESSAGE_NUMBER]).Replace("-", "").Replace("3", ""));
+          }
+        }
+        return messageNumberResponse.Value;
+      }
+    }
+
+    internal virtual TAG_EFT_SETTLEMENT_STATUS_ENUM SetlementStatus
+    {
+      get
+      {
+        if (!setlementStatus.HasValue && Data.ContainsKey(IngenicoTagResponseEnum.TAG_EFT_SETTLEMENT_STATUS))
+        {
+          var setlementStatusInt = Convert.ToInt32(BitConverter.ToString(Data[IngenicoTagResponseEnum.TAG_EFT_SETTLEMENT_STATUS]).Replace("3", ""));
+          setlementStatus = (TAG_EFT_SETTLEMENT_STATUS_ENUM)setlementStatusInt;
+        }
+        return setlementStatus.Value;
+      }
+    }
+
+  }
+}
