@@ -109,5 +109,134 @@ namespace PinPadService.BaseCommandsGenerators
             return new byte[][] { };
 
         }
+
+        #region UnsupportedCommands
+
+        public byte[][] Authorization(decimal amount)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] CloseConfirm(bool confirm = true)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] DoTransaction(decimal amount, string sessionId = "")
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] EndDay()
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] EndTransaction()
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] GetStatus()
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] OpenConfirm(bool confirm = true)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] PinPadInfo()
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] Ping()
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] Purchase(decimal amount)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] Purchase(decimal amount, decimal tip)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] PurchaseCode(decimal amount, string referenceNumber, string authorizationCode)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] PurchaseWithCashBack(decimal amount, decimal cashBack)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] PurchaseWithCashBack(decimal amount, decimal cashBack, decimal tip)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] ReceiveData(byte[] data)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] Refound(decimal amount)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] SendConfirm(bool confirm = true)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] TestBankConnection()
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] Transaction(TransactionRecordEnum type)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] TransactionCount()
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] VoidAuthorization(decimal amount, string referenceNumber, string authorizationCode)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] VoidPurchase(decimal amount, string referenceNumber, string authorizationCode)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] VoidPurchase(decimal amount, decimal tip, string referenceNumber, string authorizationCode)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] VoidPurchaseWithCashBack(decimal amount, decimal cashBack, string referenceNumber, string authorizationCode)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] VoidPurchaseWithCashBack(decimal amount, decimal cashBack, decimal tip, string referenceNumber, string authorizationCode)
+        {
+            throw new NotSupportedException();
+        }
+
+        #endregion
     }
 }

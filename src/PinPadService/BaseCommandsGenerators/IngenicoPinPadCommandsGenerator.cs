@@ -126,7 +126,7 @@ namespace PinPadService.BaseCommandsGenerators
 
 
 
-        public byte[][] DoTransaction(decimal amount)
+        public byte[][] DoTransaction(decimal amount, string sessionId = "")
         {
             if (amount <= 0)
             {
@@ -228,6 +228,111 @@ namespace PinPadService.BaseCommandsGenerators
         public byte[][] GetStatus()
         {
             return new byte[][] { GenerateCommand(IngenicoPinPadCommanEnum.GetPEDState) };
+        }
+
+        public byte[][] Authorization(decimal amount)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] CloseConfirm(bool confirm = true)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] EndTransaction()
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] GenericPinPadCommand<Command, Value>(Command command, Value value)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] OpenConfirm(bool confirm = true)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] PinPadInfo()
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] Ping()
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] Purchase(decimal amount)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] Purchase(decimal amount, decimal tip)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] PurchaseCode(decimal amount, string referenceNumber, string authorizationCode)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] PurchaseWithCashBack(decimal amount, decimal cashBack)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] PurchaseWithCashBack(decimal amount, decimal cashBack, decimal tip)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] ReceiveData(byte[] data)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] SendConfirm(bool confirm = true)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] TestBankConnection()
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] TransactionCount()
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] VoidAuthorization(decimal amount, string referenceNumber, string authorizationCode)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] VoidPurchase(decimal amount, string referenceNumber, string authorizationCode)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] VoidPurchase(decimal amount, decimal tip, string referenceNumber, string authorizationCode)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] VoidPurchaseWithCashBack(decimal amount, decimal cashBack, string referenceNumber, string authorizationCode)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte[][] VoidPurchaseWithCashBack(decimal amount, decimal cashBack, decimal tip, string referenceNumber, string authorizationCode)
+        {
+            throw new NotSupportedException();
         }
 
         protected byte[] InitializeDateTimeTransaction()

@@ -4,7 +4,7 @@ using PinPadService.Enums.VivaWallet;
 using PinPadService.Interfaces;
 using Common.Encodings;
 using Common.Helpers;
-using PinPadService.Models.VivaWallet.VWRequestModel;
+using static PinPadService.Models.VivaWallet.VWRequestModel;
 using System;
 using System.Text;
 using System.Text.Json;

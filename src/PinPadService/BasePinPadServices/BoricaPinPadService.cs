@@ -9,7 +9,6 @@ using Common.Helpers;
 using Common.Interfaces;
 using Common.Resources;
 using PinPadService.BaseCommandsGenerators;
-using PinPadService.ComPortFacades;
 using PinPadService.Enums;
 using PinPadService.Interfaces;
 using PinPadService.Models;

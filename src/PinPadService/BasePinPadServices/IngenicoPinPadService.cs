@@ -6,17 +6,10 @@ using Common.Interfaces;
 using PinPadService.Interfaces;
 using Common.Helpers;
 using PinPadService.Helpers;
-using Common.Extentions;
-using PinPadService.Borica.Models;
-using Common.Commands;
-using Common.Helpers.Extentions;
-using PinPadService.Models.Datecs;
-using Common.Models.Vellenex;
-using Common.Models.Exceptions;
-using PinPadService.Extentions.Datecs;
 using System.Diagnostics;
 using PinPadService.Extentions;
 using PinPadService.Models.Ingenico;
+using PinPadService.Models.Exceptions;
 using PinPadService.Enums;
 using PinPadService.Enums.Ingenico;
 
@@ -36,7 +29,7 @@ namespace PinPadService.BasePinPadServices
 
         public virtual int MaxCommandLength => 2048;
 
-        protected IngenicoPinPadService(
+        public IngenicoPinPadService(
            BasePinPadSettings pinPadSettings,
            ICommunicator pinPadCommunicator,
            Action<string, string[]> warningVisualizer)
@@ -141,7 +134,7 @@ namespace PinPadService.BasePinPadServices
 
             var EODResult = IngenicoPinPadResponse.CreateInstance<IngenicoPinPadSettlement>(stateResponse);
 
-            if (EODResult.SetlementStatus != IngenicoPinPadSettlementBalanceEnum.Success)
+            if (EODResult.SetlementStatus != TAG_EFT_SETTLEMENT_STATUS_ENUM.Authorized)
             {
                 throw new PinPadTransactionError(CommunicationResult.TryAgain, EODResult .States);
             }

@@ -12,7 +12,7 @@ namespace PinPadService.BasePinPadServices
     class MyPosPinPadService : BasePinPadService
     {
         MyPosHelper myPosHelper;
-        protected MyPosPinPadService(
+        public MyPosPinPadService(
            BasePinPadSettings pinPadSettings,
            ICommunicator pinPadCommunicator,
            Action<string, string[]> warningVisualizer)

@@ -4,9 +4,10 @@ namespace PinPadService.Enums
     {
         HandShake = 0,
         Hold = 1,
-        Purchase = 2,
-        PurchaseCashBack = 3,
-        VoidLast = 4,
-        GetLoyaltyID = 5
+        Purchase = 10,
+        PurchaseCashBack = 11,
+        VoidLast = 20,
+        GetLoyaltyID = 30,
+        Authorization
     }
 }

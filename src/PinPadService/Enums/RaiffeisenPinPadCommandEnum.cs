@@ -12,6 +12,9 @@ namespace PinPadService.Enums
         Preauthorization,
         Completion,
         MOTO,
-        VoidPrev
+        VoidPrev,
+        TransactionCancelation,
+        TransactionCreditCard,
+        TransactionDuplicatCancelation
     }
 }

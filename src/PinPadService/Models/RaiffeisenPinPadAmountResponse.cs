@@ -93,7 +93,7 @@ namespace PinPadService.Models
             }
         }
 
-        public virtual CommunicationResult Result => IsSucceed ? CommunicationResult.Succsses : CommunicationResult.Error;
+        public virtual CommunicationResult Result => IsSucceed ? CommunicationResult.Approved : CommunicationResult.Error;
 
         public bool IsFiscalReceiptRequired
         {

@@ -1,6 +1,5 @@
 using Common.Helpers;
 using PinPadService.Borica.Extentions;
-using PinPadService.Helpers.VivaWallet;
 using System;
 
 namespace PinPadService.Extentions.Ingenico

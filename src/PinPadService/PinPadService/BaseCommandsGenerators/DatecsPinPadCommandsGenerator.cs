@@ -80,8 +80,8 @@ namespace PinPadService.BaseCommandsGenerators
                     },
 
                     {
-                        DatecsTransactionEnum.PurchaseWithCashBack,
-                        new byte[] { (byte)DatecsTransactionEnum.PurchaseWithCashBack }
+                        DatecsTransactionEnum.PurchaseCashBack,
+                        new byte[] { (byte)DatecsTransactionEnum.PurchaseCashBack }
                     },
 
                     {
@@ -334,7 +334,7 @@ namespace PinPadService.BaseCommandsGenerators
                 this.GenerateCommand(
                     DatecsPinPadCommandEnum.TransactionStart,
                     this.GenerateCommand(
-                        DatecsTransactionEnum.PurchaseWithCashBack,
+                        DatecsTransactionEnum.PurchaseCashBack,
                         this.InitializeDateTimeTransaction()
                         .Merge(this.InitializeAmount(amount))
                         .Merge(this.InitializeCashBack(cashBack))
@@ -403,7 +403,7 @@ namespace PinPadService.BaseCommandsGenerators
                 this.GenerateCommand(
                     DatecsPinPadCommandEnum.TransactionStart,
                     this.GenerateCommand(
-                        DatecsTransactionEnum.PurchaseWithCashBack,
+                        DatecsTransactionEnum.PurchaseCashBack,
                         this.InitializeDateTimeTransaction()
                         .Merge(this.InitializeAmount(amount + tip))
                         .Merge(this.InitializeCashBack(cashBack))

@@ -29,7 +29,7 @@ namespace PinPadService.BasePinPadServices
             Write(command[0]);
 
             VivaWalletTransactionResponce transactionResponce = VivaWalletResponce.CreateInstance<VivaWalletTransactionResponce>(Read(), VWalletPinPadCommandEnum.getLastReceiptResponse);
-            if (transactionResponce.statusCode != VWalletrespCodeRespEnum.SUCCESS)
+            if (transactionResponce.statusCode != VWalletrespCodeRespEnum._00)
                 throw new PinPadTransactionError(PinPadService.Enums.CommunicationResult.Error, new string[] { EnumExtension.GetEnumDescription(transactionResponce.statusCode) });
             
             return (VivaWalletResponce.CreateInstance<VivaWalletTransactionResponce>(Read(), VWalletPinPadCommandEnum.txSaleResponse));

@@ -1,4 +1,3 @@
-using PinPadService.Data;
 using PinPadService.Enums;
 
 namespace PinPadService.Interfaces

@@ -2,10 +2,6 @@ using Common.Enums;
 using Common.Interfaces;
 using System.Collections.Generic;
 using PinPadService.Enums;
-using PinPadService.Serial.Databits;
-using PinPadService.Serial.Flowcontrols;
-using PinPadService.Serial.Parity;
-using PinPadService.Serial.Stopbits;
 
 namespace PinPadService.Interfaces
 {

@@ -110,7 +110,7 @@ namespace PinPadService.Models
         /// <summary>
         /// Gets communication result of the transaction
         /// </summary>
-        public virtual CommunicationResult Result => IsSucceed ? CommunicationResult.OK : CommunicationResult.Error;
+        public virtual CommunicationResult Result => IsSucceed ? CommunicationResult.Approved : CommunicationResult.Error;
 
         /// <summary>
         /// Gets value if fiscal receipt is required

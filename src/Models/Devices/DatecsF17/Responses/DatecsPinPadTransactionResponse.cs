@@ -430,6 +430,6 @@ namespace PinPadService.Models
         /// <summary>
         /// Gets bool value which shows if transtiona can be cancelled
         /// </summary>
-        public bool CanBeVoided => Result == CommunicationResult.OK && VoidTransactionType != DatecsTransactionEnum.Unknown;
+        public bool CanBeVoided => Result == CommunicationResult.Approved && VoidTransactionType != DatecsTransactionEnum.Unknown;
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using PinPadService.Resources;
 using PinPadService.Enums;
 using PinPadService.Enums.Ingenico;
 using Common.Helpers;
@@ -32,6 +31,14 @@ namespace PinPadService.Models.Ingenico
                 return transactionStateState.Value;
             }
         }
+
+        public bool IsSucceed => TransactionState == TAG_EFT_TRANSACTION_STATUS_ENUM.TransactionComplete;
+
+        public bool IsFiscalReceiptRequired => IsSucceed;
+
+        public bool IsReceiptRequired => IsSucceed;
+
+        public bool CanBeVoided => IsSucceed;
 
         public virtual string[] States
         {

@@ -1,7 +1,6 @@
 using Common.Interfaces;
 using PinPadService.Enums;
 using PinPadService.Interfaces;
-using PinPadService.Resources;
 using System;
 
 namespace PinPadService.Models.Inpas

@@ -1,7 +1,6 @@
 using Common;
 using Common.Interfaces;
 using PinPadService.Models.KaspiPOS;
-using PinPadService.Resources;
 using System;
 
 
@@ -12,6 +11,8 @@ namespace PinPadService.Models.KaspiPOS
         public KaspiPOSModelRes.Status ResultStatus;
         public int Amount;
 
+        public string[] States => new[] { ResultStatus?.status };
+
         public static T CreateInstance<T>(KaspiPOSModelRes.Status status) where T : KaspiPOSResponce, new()
         {
             T obj = new T();
@@ -21,6 +22,7 @@ namespace PinPadService.Models.KaspiPOS
 
         protected virtual void Initialize(KaspiPOSModelRes.Status status)
         {
+            ResultStatus = status;
             if (status.chequeInfo.rrn == null)
             {
                 status.chequeInfo.rrn = status.chequeInfo.orderId;

@@ -1,8 +1,8 @@
 using Common.Interfaces;
 using Common;
+using PinPadService.Enums;
 using PinPadService.Interfaces;
 using PinPadService.Models.KaspiPOS;
-using PinPadService.Resources;
 using System;
 
 
@@ -10,6 +10,8 @@ namespace PinPadService.Models.KaspiPOS
 {
     internal partial class KaspiPOSTransactionResponce : KaspiPOSResponce, IBaseTransaction
     {
+        public CommunicationResult Result => CommunicationResult.Approved;
+
         public bool IsFiscalReceiptRequired => true;
 
         public bool IsReceiptRequired => true;

@@ -1,6 +1,5 @@
 using PinPadService.Enums;
 using PinPadService.Interfaces;
-using PinPadService.Resources;
 
 namespace PinPadService.Models.Manufacturer
 {

@@ -3,7 +3,6 @@ using PinPadService.Enums;
 using PinPadService.Enums.MyPos;
 using PinPadService.Interfaces;
 using PinPadService.Models.MyPos;
-using PinPadService.Resources;
 using System;
 using System.Collections.Generic;
 

@@ -5,13 +5,7 @@ using System.Text;
 using PinPadService.Enums.MyPos;
 using PinPadService.Enums;
 using Common.Helpers;
-using Common.Helpers.Extentions;
 using Common.Enums;
-using Common.Commands;
-using PinPadService.Extentions.MyPos;
-using Common.Models.Exceptions;
-using Common.Models.Vellenex;
-using Common.Extentions;
 using Common.Interfaces;
 using Common;
 

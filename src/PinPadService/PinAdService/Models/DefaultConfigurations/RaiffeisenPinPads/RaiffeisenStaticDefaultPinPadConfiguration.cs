@@ -3,7 +3,6 @@ using Common.Interfaces;
 using Common.Models;
 using PinPadService.Enums;
 using PinPadService.Models.Manufacturer;
-using PinPadService.Resources;
 using PinPadService.Interfaces;
 using PinPadServiceStandart.Models.DefaultConfigurations;
 using System.Collections.Generic;
@@ -23,7 +22,7 @@ namespace PinPadService.Models.DefaultConfigurations.RaiffeisenPinPads
                     {
                         BaudRate = "2400",
                         DataBits = 8,
-                        Parity = ParityEnum.None,
+                        Parity = ParityEnum.NONE,
                         StopBits = StopBitsEnum.One
                     }
                 },

@@ -6,7 +6,7 @@ namespace PinPadService.Models.DefaultConfigurations.BoricaPinPads
 {
     internal class BoricaIngenicoDefaultPinPadConfiguration : BoricaStaticDefaultPinPadConfiguration
     {
-        public override SupportedPinPadsEnum PinPadType => SupportedPinPadsEnum.VerifoneVx520;
+        public override SupportedPinPadsEnum PinPadType => SupportedPinPadsEnum.Ingenico;
 
         public override string Name
         {

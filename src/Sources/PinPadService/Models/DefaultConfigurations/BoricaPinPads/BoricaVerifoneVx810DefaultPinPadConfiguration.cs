@@ -6,7 +6,7 @@ namespace PinPadService.Models.DefaultConfigurations.BoricaPinPads
 {
     internal class BoricaVerifoneVx810DefaultPinPadConfiguration : BoricaStaticDefaultPinPadConfiguration
     {
-        public override SupportedPinPadsEnum PinPadType => SupportedPinPadsEnum.VerifoneVx520;
+        public override SupportedPinPadsEnum PinPadType => SupportedPinPadsEnum.VerifoneVx810;
 
         public override string Name
         {

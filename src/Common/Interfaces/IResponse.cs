@@ -1,0 +1,7 @@
+namespace Common.Interfaces
+{
+    public interface IResponse
+    {
+        string[] States { get; }
+    }
+}

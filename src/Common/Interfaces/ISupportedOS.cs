@@ -1,0 +1,9 @@
+namespace Common.Interfaces
+{
+    /// <summary>
+    /// Operating systems on which a pin pad can be used
+    /// </summary>
+    public interface ISupportedOS
+    {
+    }
+}
