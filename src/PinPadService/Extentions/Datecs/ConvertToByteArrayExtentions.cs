@@ -1,17 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 using PinPadService.Enums;
+using Ascii = PinPadService.Dsk.Extentions.ConvertToByteArrayExtentions;
 
 namespace PinPadService.Datecs.Extentions
 {
     internal static class ConvertToByteArrayExtentions
     {
-        public static byte[] Merge(this byte[] source, byte[] data)
-        {
-            return (source ?? new byte[0]).Concat(data ?? new byte[0]).ToArray();
-        }
+        public static byte[] Merge(this byte[] source, byte[] data) => Ascii.Merge(source, data);
 
         public static byte[] Convert(this ushort value, bool trimLeadingZeros)
         {
@@ -39,10 +36,7 @@ namespace PinPadService.Datecs.Extentions
             return ((ulong)decimal.Round(amount * 100)).ToBigEndian(4);
         }
 
-        public static byte[] Convert(this string value)
-        {
-            return Encoding.ASCII.GetBytes(value ?? string.Empty);
-        }
+        public static byte[] Convert(this string value) => Ascii.Convert(value);
 
         public static byte[] Convert(this bool value)
         {
@@ -57,17 +51,9 @@ namespace PinPadService.Datecs.Extentions
             return value.Aggregate(0L, (result, b) => result << 8 | b);
         }
 
-        public static string GetString(this byte[] value)
-        {
-            return Encoding.ASCII.GetString(value);
-        }
+        public static string GetString(this byte[] value) => Ascii.GetString(value);
 
-        public static byte[] SubArray(this byte[] source, int index, int length)
-        {
-            var result = new byte[length];
-            Array.Copy(source, index, result, 0, length);
-            return result;
-        }
+        public static byte[] SubArray(this byte[] source, int index, int length) => Ascii.SubArray(source, index, length);
 
         /// <summary>
         /// Splits BER-TLV data by tag
