@@ -67,6 +67,8 @@ namespace PinPadService
                     return new VivaWalletAPIPinPadService(pinPadSettings, communicator, warningVisualizer);
                 case SupportedPinPadsEnum.PaydroidProlin:
                     return new VivaWalletLanPinPadService(pinPadSettings, new VivaWalletPinPadCommandsGenerator(), communicator, warningVisualizer);
+                case SupportedPinPadsEnum.DualConnector2x:
+                    return new InpasDualConnectorPinPadService(pinPadSettings, communicator, warningVisualizer);
                 default:
                     throw new NotSupportedException(settings.PinPadName.ToString());
             }
@@ -88,6 +90,11 @@ namespace PinPadService
             if (communications.ContainsKey(SupportedCommunicationEnum.API) && IsCloud(settings))
             {
                 return new HttpCommunicator(string.IsNullOrEmpty(settings.PortName) ? SecureScheme : settings.PortName);
+            }
+
+            if (communications.ContainsKey(SupportedCommunicationEnum.ComDLL))
+            {
+                return new ComDllCommunicator();
             }
 
             if (communications.TryGetValue(SupportedCommunicationEnum.Http, out var http) && !IsSerialPort(settings.PortName))
