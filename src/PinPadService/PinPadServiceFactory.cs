@@ -63,6 +63,8 @@ namespace PinPadService
                     return new IngenicoPinPadService(pinPadSettings, communicator, warningVisualizer);
                 case SupportedPinPadsEnum.K300:
                     return new MyPosPinPadService(pinPadSettings, communicator, warningVisualizer);
+                case SupportedPinPadsEnum.KaspiPOS:
+                    return new KaspiPOSPinPadService(pinPadSettings, communicator, warningVisualizer);
                 case SupportedPinPadsEnum.PaydroidProlin when IsCloud(settings):
                     return new VivaWalletAPIPinPadService(pinPadSettings, communicator, warningVisualizer);
                 case SupportedPinPadsEnum.PaydroidProlin:

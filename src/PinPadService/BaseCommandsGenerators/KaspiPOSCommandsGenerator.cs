@@ -31,7 +31,7 @@ namespace PinPadService.BaseCommandsGenerators
                 throw new ArgumentOutOfRangeException();
             }
 
-            return GenericPinPadCommand(KaspiPOSCommandsEnum.Payment, amount);
+            return GenericPinPadCommand(KaspiPOSCommandsEnum.Payment, amount.ToString("0", CultureInfo.InvariantCulture));
         }
 
         public byte[][] Authorization(decimal amount)
