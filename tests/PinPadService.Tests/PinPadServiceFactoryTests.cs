@@ -30,6 +30,8 @@ namespace PinPadService.Tests
         [InlineData(SupportedPinPadsEnum.K300, "/dev/ttyUSB0", "", "MyPosPinPadService", "SerialCommunicator")]
         [InlineData(SupportedPinPadsEnum.PaydroidProlin, "127.0.0.1", "", "VivaWalletLanPinPadService", "TcpCommunicator")]
         [InlineData(SupportedPinPadsEnum.PaydroidProlin, "", "client", "VivaWalletAPIPinPadService", "HttpCommunicator")]
+        [InlineData(SupportedPinPadsEnum.KaspiPOS, "127.0.0.1", "", "KaspiPOSPinPadService", "HttpCommunicator")]
+        [InlineData(SupportedPinPadsEnum.DualConnector2x, "COM9", "", "InpasDualConnectorPinPadService", "ComDllCommunicator")]
         public void CreatesTheServiceOfTheFamilyOnTheConnectionOfTheSettings(SupportedPinPadsEnum pinPad, string portName, string clientId, string service, string communicator)
         {
             using var created = PinPadServiceFactory.Create(new SelectedSettingsPinPad { PinPadName = pinPad, PortName = portName, ClientID = clientId });
