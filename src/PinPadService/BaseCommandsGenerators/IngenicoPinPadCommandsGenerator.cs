@@ -5,6 +5,7 @@ using PinPadService.Interfaces;
 using PinPadService.Models.Ingenico;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -119,8 +120,8 @@ namespace PinPadService.BaseCommandsGenerators
             TagListRequest = RequestTagsModels.FindAll(x => x.TypeMessage == 512);
 
             return new byte[1][] { GenerateCommand(IngenicoPinPadCommanEnum.TransactionStart, (GenerateCommand(0, MessageNumberTag.ToString(),
-                                                                                                            (GenerateCommand(1, amount.ToString(),
-                                                                                                            (GenerateCommand(2, amount.ToString(),
+                                                                                                            (GenerateCommand(1, amount.ToString("F2", CultureInfo.InvariantCulture),
+                                                                                                            (GenerateCommand(2, amount.ToString("F2", CultureInfo.InvariantCulture),
                                                                                                             GenerateCommand(3, 1.ToString())))))))) };
         }
 
@@ -137,8 +138,8 @@ namespace PinPadService.BaseCommandsGenerators
             TagListRequest = RequestTagsModels.FindAll(x => x.TypeMessage == 512);
 
             return new byte[1][] { GenerateCommand(IngenicoPinPadCommanEnum.TransactionStart, (GenerateCommand(0, MessageNumberTag.ToString(),
-                                                                                                            (GenerateCommand(1, amount.ToString(),
-                                                                                                            (GenerateCommand(2, amount.ToString(),
+                                                                                                            (GenerateCommand(1, amount.ToString("F2", CultureInfo.InvariantCulture),
+                                                                                                            (GenerateCommand(2, amount.ToString("F2", CultureInfo.InvariantCulture),
                                                                                                             GenerateCommand(3, 0.ToString())))))))) };
 
         }
