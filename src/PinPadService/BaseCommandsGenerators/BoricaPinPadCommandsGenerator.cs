@@ -174,7 +174,7 @@ namespace PinPadService.BaseCommandsGenerators
 
         public byte[][] GetStatus()
         {
-            throw new NotSupportedException();
+            return new[] { GenerateCommand(BoricaPinPadCommandEnum.RequestApproval, ECR) };
         }
 
         public byte[][] PinPadInfo()

@@ -91,7 +91,7 @@ namespace PinPadService.BasePinPadServices
         {
             this.pinPadCommunicator.Open();
 
-            var purchaseCommands = this.commandGenerator.Purchase(amount, cashBack);
+            var purchaseCommands = this.commandGenerator.PurchaseWithCashBack(amount, cashBack);
             var result = BoricaPinPadResponse.CreateInstance<BoricaPinPadRangeResponse>(this.QueryPinPad(purchaseCommands[0], false));
 
             if (result.InternalResponse == BoricaPinPadResponseEnum.RequestAbort)

@@ -73,7 +73,7 @@ namespace PinPadService.Models
 
     public virtual bool IsSucceed
     {
-      get { return this.IsValid && this.InternalResponse==BoricaPinPadResponseEnum.RequestAccept; }
+      get { return this.IsValid && this.InternalResponse!=BoricaPinPadResponseEnum.RequestAbort; }
     }
 
     public static T CreateInstance<T>(byte[] response) where T : BoricaPinPadResponse, new()
@@ -119,7 +119,7 @@ namespace PinPadService.Models
     public static byte CalculateCRC(byte[] response)
     {
       byte result = 0;
-      for (int i = 1; i < response.Length; i++)
+      for (int i = 1; i < response.Length - 1; i++)
       {
         result ^= response[i];
       }
