@@ -82,7 +82,7 @@ namespace PinPadService.BasePinPadServices
                 response = DskPinPadResponse.CreateInstance<DskPinPadResponse>(result);
             }
 
-            return DskPinPadResponse.CreateInstance<DskPinPadAmountResponse>(result);
+            return DskPinPadResponse.CreateInstance<DskPinPadAmountCashBackResponse>(result);
         }
 
         public override IBaseTransaction MakePayment(decimal amount, decimal tip)

@@ -105,7 +105,7 @@ namespace PinPadService.BasePinPadServices
                 response = RaiffeisenPinPadResponse.CreateInstance<RaiffeisenPinPadResponse>(result);
             }
 
-            return RaiffeisenPinPadResponse.CreateInstance<RaiffeisenPinPadAmountResponse>(result);
+            return RaiffeisenPinPadResponse.CreateInstance<RaiffeisenPinPadAmountCashBackResponse>(result);
         }
 
         public override IBaseTransaction MakePayment(decimal amount, decimal tip)

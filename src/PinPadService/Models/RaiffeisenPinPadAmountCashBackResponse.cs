@@ -7,7 +7,7 @@ namespace PinPadService.Models
     using Enums;
     using PinPadService.Raiffeisen.Extentions;
 
-    internal class RaiffeisenPinPadAmountCashBackResponse : RaiffeisenPinPadResponse, IResponse
+    internal class RaiffeisenPinPadAmountCashBackResponse : RaiffeisenPinPadAmountResponse, IResponse
     {
         private decimal? cashBask;
 
