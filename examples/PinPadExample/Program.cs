@@ -1,6 +1,7 @@
 // A cash register's use of the library: list the supported pin pads, or run one operation on a pin pad.
 using System.Globalization;
 using Common.Enums;
+using Common.Exceptions;
 using PinPadService;
 using PinPadService.Enums;
 using PinPadService.Interfaces;
@@ -87,6 +88,11 @@ catch (PinPadBaseError error)
 catch (NotImplementedException error)
 {
     Console.WriteLine(error.Message);
+    return 1;
+}
+catch (CommunicationException error)
+{
+    Console.WriteLine($"{error.GetType().Name}: {error.Status}");
     return 1;
 }
 finally
