@@ -134,7 +134,7 @@ namespace PinPadService.BaseCommandsGenerators
                 value += item.Value + "\r\n";
             }
             var val = AddHeader(value);
-            var ret = System.Text.Encoding.ASCII.GetBytes(val);
+            var ret = System.Text.Encoding.GetEncoding(28591).GetBytes(val);
             return ret;
         }
         private string AddHeader(string value)

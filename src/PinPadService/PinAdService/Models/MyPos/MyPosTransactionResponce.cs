@@ -78,7 +78,7 @@ namespace PinPadService.Models.MyPos
             CardHolderName ="";
             TransactionNumber = 0;
             TransactionDateTime = Convert.ToDateTime( _PurchaseProperty[MyPosPropertyEnum.TX_DATE_LOCAL] + " " + _PurchaseProperty[MyPosPropertyEnum.TX_TIME_LOCAL]);
-            Amount = Convert.ToDecimal( _PurchaseProperty[MyPosPropertyEnum.AMOUNT].Replace(".",","));
+            Amount = Convert.ToDecimal( _PurchaseProperty[MyPosPropertyEnum.AMOUNT], System.Globalization.CultureInfo.InvariantCulture);
             CashBack = decimal.Zero;
             TerminalIdentification = _PurchaseProperty[MyPosPropertyEnum.TERMINAL_ID];
             TransactionTypeName = _PurchaseProperty[MyPosPropertyEnum.METHOD];

@@ -131,7 +131,7 @@ namespace PinPadService.Helpers.MyPos
             {
                 try
                 {
-                    if (DateTime.Now > Convert.ToDateTime(splitSID[1]).AddHours(24))
+                    if (DateTime.Now > DateTime.ParseExact(splitSID[1], "dd.MM.yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture).AddHours(24))
                     {
                         isNeedUpdate = true;
                         return DateTime.Now.ToString("dd.MM.yyyy HH:mm:ss");
