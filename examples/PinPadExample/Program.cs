@@ -98,7 +98,15 @@ return 0;
 
 static void Print(IBaseTransaction transaction)
 {
-    Console.WriteLine($"Result: {transaction.Result}  Succeed: {transaction.IsSucceed}");
+    try
+    {
+        Console.WriteLine($"Result: {transaction.Result}  Succeed: {transaction.IsSucceed}");
+    }
+    catch (NotSupportedException)
+    {
+        Console.WriteLine($"Succeed: {transaction.IsSucceed}"); // this answer has no result
+    }
+
     foreach (var name in new[] { "TransactionTypeName", "Amount", "CashBack", "Tip", "ReferenceNumber", "AutorizationCode", "TerminalIdentification", "TransactionDateTime" })
     {
         try
