@@ -45,6 +45,7 @@ namespace PinPadService.Tests
             Assert.Equal(12.34m, payment.Amount);
             Assert.Equal("BG520001", payment.TerminalIdentification);
             Assert.Equal(15, payment.ReferenceNumber.Length);
+            Assert.Equal("Purchase", payment.TransactionTypeName);
         }
 
         [Fact]

@@ -38,6 +38,7 @@ namespace PinPadService.Tests
         {
             Assert.Equal("000000001250", BoricaConvert.GetString(BoricaConvert.Convert(12.50m)));
             Assert.Equal(1250, BoricaConvert.Convert("000000001250"u8.ToArray()));
+            Assert.Equal((long)BoricaPinPadErrorEnum.RejectBorica, BoricaConvert.Convert("08"u8.ToArray()));
             Assert.Equal("1250", DskConvert.GetString(DskConvert.Convert(12.50m)));
             Assert.Equal(1250, DskConvert.Convert("1250"u8.ToArray()));
         }

@@ -11,7 +11,7 @@ namespace PinPadDevices.Borica
     {
         public const decimal Limit = 1000m;
         private const byte STX = 0x02, ETX = 0x03, ACK = 0x06, NAK = 0x15;
-        private const string RejectBorica = "12344", ProtocolError = "14384";
+        private const string RejectBorica = "08", ProtocolError = "80";
         private const string TerminalId = "BG520001", Holder = "4111********1111";
 
         private readonly SerialLink link;

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text;
 using Ascii = PinPadService.Dsk.Extentions.ConvertToByteArrayExtentions;
 
@@ -6,6 +7,7 @@ namespace PinPadService.Borica.Extentions
     internal static class ConvertToByteArrayExtentions
     {
         private const int AmountLength = 12;
+        private const int CodeLength = 2;
 
         public static byte[] Merge(this byte[] source, byte[] data) => Ascii.Merge(source, data);
 
@@ -17,7 +19,14 @@ namespace PinPadService.Borica.Extentions
             return Ascii.Convert(Ascii.GetString(Ascii.Convert(amount)).PadLeft(AmountLength, '0'));
         }
 
-        public static long Convert(this byte[] value) => Ascii.Convert(value);
+        /// <summary>
+        /// A code of one or two characters is read as its character codes (BoricaPinPadFunctionEnum, BoricaPinPadErrorEnum),
+        /// a longer field as ASCII digits
+        /// </summary>
+        public static long Convert(this byte[] value)
+        {
+            return value.Length <= CodeLength ? value.Aggregate(0L, (code, b) => code << 8 | b) : Ascii.Convert(value);
+        }
 
         public static string GetString(this byte[] value) => Ascii.GetString(value);
 
