@@ -97,6 +97,7 @@ namespace PinPadService.Tests
             Assert.Equal(25.4m, payment.Amount);
             Assert.Equal("16004321", payment.TerminalIdentification);
             Assert.Equal(9001, payment.TransactionNumber);
+            Assert.Equal(DateTime.Today, payment.TransactionDateTime.Date);
         }
 
         [Fact]

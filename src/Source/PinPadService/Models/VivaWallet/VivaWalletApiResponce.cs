@@ -43,7 +43,7 @@ namespace PinPadService.Models.VivaWallet
 
         public int TransactionNumber => Convert.ToInt32(SessionResult.orderCode);
 
-        public DateTime TransactionDateTime => Convert.ToDateTime(SessionResult.transactionDateTime);
+        public DateTime TransactionDateTime => Convert.ToDateTime(SessionResult.transactionDateTime.ToString());
 
         public decimal Amount => Convert.ToInt32(SessionResult.amount) / 100m;
 
