@@ -14,10 +14,6 @@ namespace PinPadService.BasePinPadServices
     {
         #region Fields
 
-        protected readonly BasePinPadSettings pinPadSettings;
-
-        protected readonly Action<string, string[]> warningVisualizer;
-
         protected IPinPadCommandsGenerator commandGenerator;
 
         protected ICommunicator pinPadCommunicator;
@@ -32,10 +28,8 @@ namespace PinPadService.BasePinPadServices
             ICommunicator pinPadCommunicator,
             Action<string, string[]> warningVisualizer)
         {
-            this.pinPadSettings = pinPadSettings;
             this.commandGenerator = commandGenerator;
             this.pinPadCommunicator = pinPadCommunicator;
-            this.warningVisualizer = warningVisualizer;
         }
 
         #endregion

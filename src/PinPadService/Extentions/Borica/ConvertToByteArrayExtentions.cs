@@ -1,6 +1,6 @@
-using System.Linq;
 using System.Text;
 using Ascii = PinPadService.Dsk.Extentions.ConvertToByteArrayExtentions;
+using Binary = PinPadService.Datecs.Extentions.ConvertToByteArrayExtentions;
 
 namespace PinPadService.Borica.Extentions
 {
@@ -25,7 +25,7 @@ namespace PinPadService.Borica.Extentions
         /// </summary>
         public static long Convert(this byte[] value)
         {
-            return value.Length <= CodeLength ? value.Aggregate(0L, (code, b) => code << 8 | b) : Ascii.Convert(value);
+            return value.Length <= CodeLength ? Binary.Convert(value) : Ascii.Convert(value);
         }
 
         public static string GetString(this byte[] value) => Ascii.GetString(value);
