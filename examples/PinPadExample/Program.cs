@@ -2,6 +2,8 @@
 using System.Globalization;
 using Common.Enums;
 using Common.Exceptions;
+using Common.Interfaces;
+using Common.Models;
 using PinPadService;
 using PinPadService.Enums;
 using PinPadService.Interfaces;
@@ -42,16 +44,21 @@ if (words.Count < 3)
     return 2;
 }
 
+var pinPadName = Enum.Parse<SupportedPinPadsEnum>(words[0], true);
+var country = Enum.Parse<SupportedCountriesEnum>(options.GetValueOrDefault("country", "Bulgaria"), true);
+// without --baud, the baud rate of the pin pad's serial configuration, as a cash register pre-fills its settings
+IConfiguration serial = null;
+PinPadServiceFactory.GetSupportedPinPads(country).FirstOrDefault(pinPad => pinPad.PinPadType == pinPadName)?.SupportedCommunication.TryGetValue(SupportedCommunicationEnum.Serial, out serial);
 var settings = new SelectedSettingsPinPad
 {
-    PinPadName = Enum.Parse<SupportedPinPadsEnum>(words[0], true),
+    PinPadName = pinPadName,
     PortName = words[1],
     TerminalID = options.GetValueOrDefault("terminal", string.Empty),
     ClientID = options.GetValueOrDefault("client", string.Empty),
     ClientSecret = options.GetValueOrDefault("secret", string.Empty),
-    BaudRateConnection = int.Parse(options.GetValueOrDefault("baud", "115200")),
+    BaudRateConnection = int.Parse(options.GetValueOrDefault("baud", (serial as SerialDefaultConfiguration)?.BaudRate ?? "115200")),
     CurrenciCode = int.Parse(options.GetValueOrDefault("currency", "975")),
-    SupportedCountriesEnum = Enum.Parse<SupportedCountriesEnum>(options.GetValueOrDefault("country", "Bulgaria"), true),
+    SupportedCountriesEnum = country,
 };
 decimal Amount(int index) => decimal.Parse(words[index], CultureInfo.InvariantCulture);
 string Word(int index) => words[index];

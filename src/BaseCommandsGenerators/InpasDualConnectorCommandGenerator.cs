@@ -39,7 +39,6 @@ namespace PinPadService.BaseCommandsGenerators
             TerminalID = selectedSettings.TerminalID;
 
             ncom = Convert.ToInt32(selectedSettings.PortName.Substring(3, selectedSettings.PortName.Length - 3));
-            ncom = 9;
             baudrate = selectedSettings.BaudRateConnection;
             XmlRequestProp[InpasCommandsEnum.MakePayment] = XmlRequestProp[InpasCommandsEnum.MakePayment]
                                                                 .Select(tuple =>

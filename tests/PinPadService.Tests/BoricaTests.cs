@@ -1,3 +1,5 @@
+using Common.Enums;
+using Common.Exceptions;
 using Common.Resources;
 using PinPadDevices.Borica;
 using PinPadService.Enums;
@@ -71,6 +73,17 @@ namespace PinPadService.Tests
         public void IsPinPadConnection_IsTrue()
         {
             Assert.True(this.service.IsPinPadConnection());
+        }
+
+        [Fact]
+        public void IsPinPadConnection_OfASilentTerminal_ThrowsTimeout()
+        {
+            using var silentLine = new PseudoTerminal();
+            using var silent = PinPadServiceFactory.Create(new SelectedSettingsPinPad { PinPadName = SupportedPinPadsEnum.VerifoneVx520, PortName = silentLine.PortName });
+
+            var error = Assert.Throws<CommunicationException>(() => silent.IsPinPadConnection());
+
+            Assert.Equal(CommunicationStatusEnum.Timeout, error.Status);
         }
 
         [Fact]

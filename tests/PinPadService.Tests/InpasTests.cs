@@ -1,5 +1,8 @@
+using System.Text;
 using PinPadService;
+using PinPadService.BaseCommandsGenerators;
 using PinPadService.Enums;
+using PinPadService.Enums.Inpas;
 using PinPadService.Interfaces;
 using PinPadService.Models;
 using PinPadService.Models.Exceptions;
@@ -47,6 +50,16 @@ namespace PinPadService.Tests
 
             Assert.Equal(CommunicationResult.Declined, error.Result);
             Assert.Equal("Отказано", error.States[0]);
+        }
+
+        [Fact]
+        public void RequestNamesThePortOfTheSettings()
+        {
+            var generator = new InpasDualConnectorCommandGenerator(new SelectedSettingsPinPad { PortName = "COM3", CurrenciCode = 398 });
+
+            var request = Encoding.UTF8.GetString(generator.GenericPinPadCommand(InpasCommandsEnum.MakePayment, 1250L)[0]);
+
+            Assert.Contains("<ncom>3</ncom>", request);
         }
     }
 }

@@ -80,7 +80,7 @@ namespace PinPadService.Enums
         [Display("strNetworkError")]
         NetworkError = 25,
 
-        [Display("strTimeout")]
+        [Display("strTimeOut")]
         Timeout = 26,
 
         [Display("strCommunicationError")]
