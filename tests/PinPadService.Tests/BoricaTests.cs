@@ -76,14 +76,22 @@ namespace PinPadService.Tests
         }
 
         [Fact]
-        public void IsPinPadConnection_OfASilentTerminal_ThrowsTimeout()
+        public void IsPinPadConnection_OfASilentTerminal_IsFalse()
         {
             using var silentLine = new PseudoTerminal();
             using var silent = PinPadServiceFactory.Create(new SelectedSettingsPinPad { PinPadName = SupportedPinPadsEnum.VerifoneVx520, PortName = silentLine.PortName });
 
-            var error = Assert.Throws<CommunicationException>(() => silent.IsPinPadConnection());
+            Assert.False(silent.IsPinPadConnection());
+        }
 
-            Assert.Equal(CommunicationStatusEnum.Timeout, error.Status);
+        [Fact]
+        public void MakePayment_AnswerCutShort_ThrowsTimeout()
+        {
+            this.terminal.Cut = 1;
+
+            var error = PseudoTerminal.ExceptionOf(() => this.service.MakePayment(3m));
+
+            Assert.Equal(CommunicationStatusEnum.Timeout, Assert.IsType<CommunicationException>(error).Status);
         }
 
         [Fact]

@@ -135,6 +135,14 @@ namespace PinPadService.Tests
         public void IsPinPadConnection() => Assert.True(this.service.IsPinPadConnection());
 
         [Fact]
+        public void IsPinPadConnectionOfASilentTerminalIsFalse()
+        {
+            using var silentLine = new PseudoTerminal();
+            using var silent = PinPadServiceFactory.Create(new SelectedSettingsPinPad { PinPadName = SupportedPinPadsEnum.DatecsBluePad50, PortName = silentLine.PortName });
+            Assert.False(silent.IsPinPadConnection());
+        }
+
+        [Fact]
         public void Disconnect()
         {
             this.service.MakePayment(10m);

@@ -44,6 +44,16 @@ namespace PinPadService.Tests
         }
 
         [Fact]
+        public void AnswerCutShort_EndsInCommunicationException()
+        {
+            this.terminal.CutFrames = 3;
+
+            var error = PseudoTerminal.ExceptionOf(() => this.service.MakePayment(12.34m));
+
+            Assert.Equal(CommunicationStatusEnum.RunOutOfExecuteCommandRetries, Assert.IsType<CommunicationException>(error).Status);
+        }
+
+        [Fact]
         public void DeclinedPayment_ThrowsWithTheErrorText()
         {
             var error = Assert.Throws<PinPadTransactionError>(() => this.service.MakePayment(1500m));
@@ -98,13 +108,11 @@ namespace PinPadService.Tests
         }
 
         [Fact]
-        public void ThreeNaks_EndInCommunicationException()
+        public void ThreeNaks_MakeTheConnectionCheckFalse()
         {
             this.terminal.WrongLrcFrames = 3;
 
-            var error = Assert.Throws<CommunicationException>(() => this.service.IsPinPadConnection());
-
-            Assert.Equal(CommunicationStatusEnum.RunOutOfExecuteCommandRetries, error.Status);
+            Assert.False(this.service.IsPinPadConnection());
         }
     }
 }

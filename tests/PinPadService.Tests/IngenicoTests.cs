@@ -59,6 +59,25 @@ namespace PinPadService.Tests
         }
 
         [Fact]
+        public void LastTransactionAfterEndOfDayIsNotProcessed()
+        {
+            using var service = Create();
+            service.EndOfDay();
+            var last = service.GetLastTransaction();
+            Assert.False(last.IsSucceed);
+            Assert.Equal(new[] { "Notprocessed" }, last.States);
+        }
+
+        [Fact]
+        public void PaymentThatFailsToReachTheHostIsNotSucceeded()
+        {
+            using var service = Create();
+            var payment = service.MakePayment(12.10m);
+            Assert.False(payment.IsSucceed);
+            Assert.Equal(new[] { "Connectionfailure" }, payment.States);
+        }
+
+        [Fact]
         public void IsPinPadConnectionAsksTheState()
         {
             using var service = Create();

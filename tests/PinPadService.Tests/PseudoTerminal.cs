@@ -31,6 +31,18 @@ namespace PinPadService.Tests
 
         public string DevicePortName { get; }
 
+        /// <summary>
+        /// What the job threw, run on a thread of its own so that a job that hangs on the line fails the test instead
+        /// </summary>
+        public static Exception ExceptionOf(Action job)
+        {
+            Exception error = null;
+            var thread = new Thread(() => error = Xunit.Record.Exception(job));
+            thread.Start();
+            Xunit.Assert.True(thread.Join(TimeSpan.FromSeconds(30)), "the job hangs");
+            return error;
+        }
+
         public void Dispose()
         {
             this.socat.Kill();

@@ -112,6 +112,8 @@ namespace PinPadService.BaseCommandsGenerators
                     MyPosReqCommandModels.Where(x=>x.MyPosCommand == MyPosCommandEnum.CANCEL_TX).ToList().ForEach(s=>s.myPosPropertyEnums[MyPosPropertyEnum.SID_ORIGINAL]=OSID);
                     return new byte[][] { GenerateCommand(MyPosCommandEnum.CANCEL_TX) };
                 case MyPosCommandEnum.COMPLETE_TX:
+                    OSID = (string)Convert.ChangeType(value, typeof(Value));
+                    MyPosReqCommandModels.Where(x=>x.MyPosCommand == MyPosCommandEnum.COMPLETE_TX).ToList().ForEach(s=>s.myPosPropertyEnums[MyPosPropertyEnum.SID_ORIGINAL]=OSID);
                     return new byte[][] { GenerateCommand(MyPosCommandEnum.COMPLETE_TX) };
                 case MyPosCommandEnum.ACTIVATE:
                     SID = (string)Convert.ChangeType(value, typeof(Value));

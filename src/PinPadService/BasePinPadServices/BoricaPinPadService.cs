@@ -219,6 +219,11 @@ namespace PinPadService.BasePinPadServices
 
             while ((tail = this.ReadByte(responseTimeOut: ResponseTimeout)) != ETX)
             {
+                if (tail == NAK)
+                {
+                    throw new CommunicationException(CommunicationStatusEnum.Timeout);
+                }
+
                 bytes.Add(tail);
             }
 
@@ -310,7 +315,16 @@ namespace PinPadService.BasePinPadServices
             this.pinPadCommunicator.Open();
 
             var getStatusCommands = this.commandGenerator.GetStatus();
-            var result = BoricaPinPadResponse.CreateInstance<BoricaPinPadRangeResponse>(this.QueryPinPad(getStatusCommands[0], false));
+            BoricaPinPadRangeResponse result;
+
+            try
+            {
+                result = BoricaPinPadResponse.CreateInstance<BoricaPinPadRangeResponse>(this.QueryPinPad(getStatusCommands[0], false));
+            }
+            catch (CommunicationException)
+            {
+                return false;
+            }
 
             if (result != null)
                 return true;

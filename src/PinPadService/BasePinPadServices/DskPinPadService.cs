@@ -229,6 +229,11 @@ namespace PinPadService.BasePinPadServices
 
             while ((responseByte = ReadByte()) != ETX)
             {
+                if (responseByte == NAK)
+                {
+                    throw new CommunicationException(CommunicationStatusEnum.Timeout);
+                }
+
                 response.Add(responseByte);
             }
 
@@ -255,7 +260,15 @@ namespace PinPadService.BasePinPadServices
         public override bool IsPinPadConnection()
         {
             pinPadCommunicator.Open();
-            var result = ExecuteCommand(commandGenerator.Ping()[0]);
+            byte[] result;
+            try
+            {
+                result = ExecuteCommand(commandGenerator.Ping()[0]);
+            }
+            catch (CommunicationException)
+            {
+                return false;
+            }
             if (result != null)
                 return true;
             return false;

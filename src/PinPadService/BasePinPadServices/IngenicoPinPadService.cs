@@ -253,7 +253,15 @@ namespace PinPadService.BasePinPadServices
             // request state to IngenicoPINPAD
             this.QueryPinPad(commandGenerator.GetStatus()[0], 5189, "EXT DEVICE -> CARD READER", "CHECK STATE");
 
-            var stateResponse = this.ReadResponse(false);
+            byte[] stateResponse;
+            try
+            {
+                stateResponse = this.ReadResponse(false);
+            }
+            catch (Common.Exceptions.CommunicationException)
+            {
+                return false;
+            }
 
             if (stateResponse != null)
                 return true;

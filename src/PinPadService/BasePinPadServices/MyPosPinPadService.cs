@@ -113,7 +113,7 @@ namespace PinPadService.BasePinPadServices
             var reqPurchase = commandGenerator.Purchase(amount)[0];
             QueryPinPad(reqPurchase, 62000);
             //Подтвердить транзакцию 
-            var completeTXRequest = commandGenerator.GenericPinPadCommand(MyPosCommandEnum.COMPLETE_TX, "")[0];
+            var completeTXRequest = commandGenerator.GenericPinPadCommand(MyPosCommandEnum.COMPLETE_TX, "SID_ORIGINAL=" + myPosHelper.PurchaseProperty[MyPosPropertyEnum.SID])[0];
             QueryPinPad(completeTXRequest, 5000);
 
             pinPadCommunicator.Close();

@@ -252,6 +252,11 @@ namespace PinPadService.BasePinPadServices
 
             while ((responseByte = ReadByte()) != ETX)
             {
+                if (responseByte == NAK)
+                {
+                    throw new CommunicationException(CommunicationStatusEnum.Timeout);
+                }
+
                 response.Add(responseByte);
             }
 

@@ -29,6 +29,11 @@ namespace PinPadDevices.Borica
         /// </summary>
         public int Garbled { get; set; }
 
+        /// <summary>
+        /// How many of the next answers stop after their first bytes, as when the terminal is unplugged
+        /// </summary>
+        public int Cut { get; set; }
+
         public int Frames { get; private set; }
 
         public void Start() => new Thread(this.Serve) { IsBackground = true }.Start();
@@ -57,7 +62,14 @@ namespace PinPadDevices.Borica
 
                     this.link.Write(ACK);
                     var answer = Encoding.ASCII.GetBytes(this.Answer(Encoding.ASCII.GetString(body)));
-                    this.link.Write(new[] { STX }.Concat(answer).Append(ETX).Append(Checksum(answer.Append(ETX))).ToArray());
+                    var frame = new[] { STX }.Concat(answer).Append(ETX).Append(Checksum(answer.Append(ETX))).ToArray();
+                    if (this.Cut > 0)
+                    {
+                        this.Cut--;
+                        frame = frame[..3];
+                    }
+
+                    this.link.Write(frame);
                 }
             }
             catch (Exception)

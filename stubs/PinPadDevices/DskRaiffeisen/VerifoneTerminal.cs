@@ -28,6 +28,11 @@ namespace PinPadDevices.DskRaiffeisen
         public int WrongLrcFrames { get; set; }
 
         /// <summary>
+        /// How many of the next answers stop halfway, as when the terminal is unplugged
+        /// </summary>
+        public int CutFrames { get; set; }
+
+        /// <summary>
         /// How many answers the cash register refused with NAK
         /// </summary>
         public int Naks { get; private set; }
@@ -126,7 +131,14 @@ namespace PinPadDevices.DskRaiffeisen
                     lrc ^= 0xFF;
                 }
 
-                this.link.Write(new[] { STX }.Concat(body).Append(ETX).Append(lrc).ToArray());
+                var frame = new[] { STX }.Concat(body).Append(ETX).Append(lrc).ToArray();
+                if (this.CutFrames > 0)
+                {
+                    this.CutFrames--;
+                    frame = frame[..(frame.Length / 2)];
+                }
+
+                this.link.Write(frame);
                 if (!acknowledged || this.Next() == ACK)
                 {
                     return;

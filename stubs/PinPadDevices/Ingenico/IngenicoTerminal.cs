@@ -7,7 +7,8 @@ namespace PinPadDevices.Ingenico
 {
     /// <summary>
     /// A frame is a 4-byte data length, the version 00 02, a 2-byte message type and TLVs (4-byte tag, 4-byte length, value), all little-endian.
-    /// An amount with 77 cents is cancelled by the cardholder; after an amount with 99 cents the next state asked is busy.
+    /// An amount with 77 cents is cancelled by the cardholder, one with 10 cents fails to reach the host (status 10);
+    /// after an amount with 99 cents the next state asked is busy.
     /// </summary>
     public sealed class IngenicoTerminal : IDisposable
     {
@@ -92,13 +93,14 @@ namespace PinPadDevices.Ingenico
                         this.lastTransaction = Tlv(MessageNumberTag, request[MessageNumberTag])
                             .Concat(Tlv(TransactionTypeTag, request[TransactionTypeTag]))
                             .Concat(Tlv(TotalAmountTag, request[AmountTag]))
-                            .Concat(Tlv(TransactionStatusTag, cents == "77" ? "7" : "0")).ToArray();
+                            .Concat(Tlv(TransactionStatusTag, cents == "77" ? "7" : cents == "10" ? "10" : "0")).ToArray();
                         return this.lastTransaction;
                     case SettlementRequest:
+                        this.lastTransaction = null;
                         return Tlv(MessageNumberTag, request[MessageNumberTag]).Concat(Tlv(SettlementStatusTag, "0")).ToArray();
                     case PrintLastTxnDataRequest:
-                        // status 2: not processed, while there was no transaction
-                        return this.lastTransaction ?? Tlv(TransactionStatusTag, "2");
+                        // no data, while there was no transaction since the start or the last settlement
+                        return this.lastTransaction ?? new byte[0];
                     default:
                         return null;
                 }

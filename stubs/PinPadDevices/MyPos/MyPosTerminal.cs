@@ -5,7 +5,8 @@ namespace PinPadDevices.MyPos
 {
     /// <summary>
     /// A myPOS terminal: every answer is one or more messages of a 2-byte length and KEY=VALUE lines, the last of STAGE=5.
-    /// A purchase of an amount ending in .20 is answered with status 20 (NOT COMPLETED LAST TX).
+    /// A purchase of an amount ending in .20 is answered with status 20 (NOT COMPLETED LAST TX); a completion whose
+    /// SID_ORIGINAL is not the last purchase's SID with status 17 (TRANSACTION NOT FOUND).
     /// </summary>
     public class MyPosTerminal : IDisposable
     {
@@ -73,6 +74,7 @@ namespace PinPadDevices.MyPos
                 "GET_STATUS" => this.lastPurchase + Message(method, sid, 0, "SID_ORIGINAL=" + this.lastSid),
                 "PURCHASE" when request["AMOUNT"].EndsWith(".20") => Message(method, sid, 20),
                 "PURCHASE" => this.Purchase(sid, request["AMOUNT"], request["CURRENCY"]),
+                "COMPLETE_TX" when request.GetValueOrDefault("SID_ORIGINAL") != this.lastSid => Message(method, sid, 17),
                 _ => Message(method, sid, 0, "SID_ORIGINAL=" + request.GetValueOrDefault("SID_ORIGINAL")),
             };
             var bytes = Encoding.Latin1.GetBytes(reply);

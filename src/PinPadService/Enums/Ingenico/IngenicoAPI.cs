@@ -169,8 +169,8 @@ namespace PinPadService.Enums.Ingenico
         DoExchangeRateUpdateRequest = 0x00000F00, //Start an Update Exchange Rate transaction.  	
         DoExchangeRateUpdateResponse = 0x00000F01, //Provides the result of the exchange rate update.  	
         /*PENNIES*/
-        GetPenniesConfigurationRequest = 0x00000100, //Gets the status of the   
-        GetPenniesConfigurationResponse = 0x00000100, //Pennies function and the   
+        GetPenniesConfigurationRequest = 0x00001000, //Gets the status of the   
+        GetPenniesConfigurationResponse = 0x00001001, //Pennies function and the   
 //characters to fill.
         SetPenniesDonationModeRequest = 0x00001100, //Request to enable or   
 //disable support for donation.

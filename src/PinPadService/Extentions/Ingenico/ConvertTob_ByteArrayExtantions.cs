@@ -10,7 +10,7 @@ namespace PinPadService.Extentions.Ingenico
         {
             while (array.Length < 4)
             {
-                array.Merge(new byte[1]);
+                array = array.Merge(new byte[1]);
             }
             int ss = BitConverter.ToInt32(array, 0);
             return ss;

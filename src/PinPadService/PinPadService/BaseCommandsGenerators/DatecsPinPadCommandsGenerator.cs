@@ -447,7 +447,7 @@ namespace PinPadService.BaseCommandsGenerators
                     this.GenerateCommand(
                         DatecsTransactionEnum.VoidPurchase,
                         this.InitializeDateTimeTransaction()
-                        .Merge(this.InitializeAmount(amount))
+                        .Merge(this.InitializeAmount(amount + tip))
                         .Merge(this.InitializeCashBack(cashBack))
                         .Merge(this.InitializeReferenceNumber(referenceNumber))
                         .Merge(this.InitializeAuthorizationCode(authorizationCode))

@@ -21,12 +21,12 @@ namespace PinPadService.Models.Ingenico
             {
                 if (Data.ContainsKey(IngenicoTagResponseEnum.TAG_EFT_TRANSACTION_STATUS))
                 {
-                    int status =  Convert.ToInt32( BitConverter.ToString(Data[IngenicoTagResponseEnum.TAG_EFT_TRANSACTION_STATUS]).Replace("3",""));
+                    int status =  Convert.ToInt32(System.Text.Encoding.ASCII.GetString(Data[IngenicoTagResponseEnum.TAG_EFT_TRANSACTION_STATUS]));
                     transactionStateState = (TAG_EFT_TRANSACTION_STATUS_ENUM)status;
                 }
                 else
                 {
-                    transactionStateState = null;
+                    transactionStateState = TAG_EFT_TRANSACTION_STATUS_ENUM.Notprocessed;
                 }
                 return transactionStateState.Value;
             }
@@ -64,7 +64,7 @@ namespace PinPadService.Models.Ingenico
                     }
                     else
                     {
-                        messageNumberResponse = Convert.ToInt32( BitConverter.ToString(Data[IngenicoTagResponseEnum.TAG_EFT_MESSAGE_NUMBER]).Replace("-","").Replace("3",""));
+                        messageNumberResponse = Convert.ToInt32(System.Text.Encoding.ASCII.GetString(Data[IngenicoTagResponseEnum.TAG_EFT_MESSAGE_NUMBER]));
                     }
                 }
 

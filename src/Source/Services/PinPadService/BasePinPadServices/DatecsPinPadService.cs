@@ -1254,6 +1254,7 @@ namespace PinPadService.BasePinPadServices
         protected virtual void CloseCommunication()
         {
             var close = !this.boricaCommunicator.Close();
+            this.isOpen = close;
             this.WriteToLog(nameof(this.boricaCommunicator.Close), close, TypeCommunicationEnum.Port);
             this.QueryPinPad(
                 this.commandGenerator.CloseConfirm(!close).First(),
@@ -1358,7 +1359,15 @@ namespace PinPadService.BasePinPadServices
                     "EXT DEVICE -> CARD READER",
                     "PING"
                 });
-            var pingResult = this.ReadResponse(false);
+            byte[] pingResult;
+            try
+            {
+                pingResult = this.ReadResponse(false);
+            }
+            catch (CommunicationException)
+            {
+                return false;
+            }
 
             if (pingResult != null)
                 return true;

@@ -40,7 +40,7 @@ namespace PinPadService.Models
           }
           else
           {
-            messageNumberResponse = Convert.ToInt32(BitConverter.ToString(Data[IngenicoTagResponseEnum.TAG_EFT_MESSAGE_NUMBER]).Replace("-", "").Replace("3", ""));
+            messageNumberResponse = Convert.ToInt32(System.Text.Encoding.ASCII.GetString(Data[IngenicoTagResponseEnum.TAG_EFT_MESSAGE_NUMBER]));
           }
         }
         return messageNumberResponse.Value;
@@ -53,10 +53,10 @@ namespace PinPadService.Models
       {
         if (!setlementStatus.HasValue && Data.ContainsKey(IngenicoTagResponseEnum.TAG_EFT_SETTLEMENT_STATUS))
         {
-          var setlementStatusInt = Convert.ToInt32(BitConverter.ToString(Data[IngenicoTagResponseEnum.TAG_EFT_SETTLEMENT_STATUS]).Replace("3", ""));
+          var setlementStatusInt = Convert.ToInt32(System.Text.Encoding.ASCII.GetString(Data[IngenicoTagResponseEnum.TAG_EFT_SETTLEMENT_STATUS]));
           setlementStatus = (TAG_EFT_SETTLEMENT_STATUS_ENUM)setlementStatusInt;
         }
-        return setlementStatus.Value;
+        return setlementStatus ?? TAG_EFT_SETTLEMENT_STATUS_ENUM.Notauthorized;
       }
     }
 
