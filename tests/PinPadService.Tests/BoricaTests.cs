@@ -76,12 +76,16 @@ namespace PinPadService.Tests
         }
 
         [Fact]
-        public void IsPinPadConnection_OfASilentTerminal_IsFalse()
+        public void IsPinPadConnection_OfASilentTerminal_IsFalseTillItAnswers()
         {
             using var silentLine = new PseudoTerminal();
             using var silent = PinPadServiceFactory.Create(new SelectedSettingsPinPad { PinPadName = SupportedPinPadsEnum.VerifoneVx520, PortName = silentLine.PortName });
 
             Assert.False(silent.IsPinPadConnection());
+
+            using var terminal = new BoricaTerminal(silentLine.DevicePortName);
+            terminal.Start();
+            Assert.True(silent.IsPinPadConnection());
         }
 
         [Fact]

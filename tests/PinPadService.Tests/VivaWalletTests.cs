@@ -56,6 +56,7 @@ namespace PinPadService.Tests
             Assert.Equal(12.34m, payment.Amount);
             Assert.Equal(101, payment.TransactionNumber);
             Assert.Equal("000000000001", payment.ReferenceNumber);
+            Assert.Equal("VISA CARDHOLDER", payment.CardHolderName);
         }
 
         [Fact]
@@ -70,10 +71,11 @@ namespace PinPadService.Tests
         [Fact]
         public void LanConnection()
         {
+            using var service = Lan();
+            Assert.ThrowsAny<System.Net.Sockets.SocketException>(() => service.IsPinPadConnection());
+
             using var terminal = new VivaWalletLanTerminal();
             terminal.Start();
-            using var service = Lan();
-
             Assert.True(service.IsPinPadConnection());
         }
 

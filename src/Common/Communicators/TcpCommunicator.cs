@@ -77,7 +77,16 @@ namespace Common.Communicators
         private void Connect(int port)
         {
             this.client = new TcpClient();
-            this.client.Connect(this.host, port);
+            try
+            {
+                this.client.Connect(this.host, port);
+            }
+            catch (SocketException)
+            {
+                this.Close();
+                throw;
+            }
+
             this.connectedPort = port;
         }
     }

@@ -94,7 +94,7 @@ namespace PinPadDevices.VivaWallet
                     request[1], "200", "00", this.lastCode, declined ? "DECLINED" : "APPROVED", "VISA", "411111******1111",
                     this.reference.ToString("D12"), declined ? string.Empty : (this.reference * 7919 % 1000000).ToString("D6"), "001",
                     request[5], request[6], "0.00", "", "", "", "", "", "16004321", (9000 + this.reference).ToString(), "", "", "", "", "",
-                    "", "", "", request[4].Trim(), DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture), "SALE",
+                    "VISA CARDHOLDER", "", "", request[4].Trim(), DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture), "SALE",
                 };
                 Send(stream, this.lastSale);
             }

@@ -475,7 +475,7 @@ namespace PinPadService.Models.VivaWalletResponce
 
 		public string PaymentSystem => messageListResponce.Where(w => w.TagField == VWalletFieldResEnum.cardTypeResp).FirstOrDefault().Value;
 
-		public string CardHolderName => messageListResponce.Where(w => w.TagField == VWalletFieldResEnum.cardholderName).FirstOrDefault().Value;
+		public string CardHolderName => messageListResponce.Where(w => w.TagField == VWalletFieldResEnum.CardholderName).FirstOrDefault().Value;
 
 		public int TransactionNumber => _transactionNumber;
 

@@ -10,17 +10,17 @@ namespace PinPadService.Models
   {
     protected TAG_EFT_SETTLEMENT_STATUS_ENUM? setlementStatus;
 
-    public virtual string[] States
+    public override string[] States
     {
       get
       {
-        if (!setlementStatus.HasValue)
+        if (!Data.ContainsKey(IngenicoTagResponseEnum.TAG_EFT_SETTLEMENT_STATUS))
         {
           return new string[0];
         }
         else
         {
-          return new string[] { EnumHelper<TAG_EFT_SETTLEMENT_STATUS_ENUM>.GetName(setlementStatus.Value) };
+          return new string[] { EnumHelper<TAG_EFT_SETTLEMENT_STATUS_ENUM>.GetName(SetlementStatus) };
         }
       }
     }
