@@ -74,6 +74,7 @@ namespace PinPadService.Tests
             using var service = Create();
             var payment = service.MakePayment(12.10m);
             Assert.False(payment.IsSucceed);
+            Assert.Equal(CommunicationResult.Error, payment.Result);
             Assert.Equal(new[] { "Connectionfailure" }, payment.States);
         }
 

@@ -60,6 +60,16 @@ namespace PinPadService.Tests
         }
 
         [Fact]
+        public void LanDeclinedPaymentIsNotSucceeded()
+        {
+            using var terminal = new VivaWalletLanTerminal();
+            terminal.Start();
+            using var service = Lan();
+
+            Assert.False(service.MakePayment(10.51m).IsSucceed);
+        }
+
+        [Fact]
         public void LanLastTransactionIsTheLastPayment()
         {
             var last = (VivaWalletTransactionResponce)LastAfterPayment(7.5m);

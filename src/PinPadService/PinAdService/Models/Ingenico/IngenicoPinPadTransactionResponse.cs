@@ -72,6 +72,6 @@ namespace PinPadService.Models.Ingenico
             }
         }
 
-        public CommunicationResult Result { get; set; }
+        public CommunicationResult Result => IsSucceed ? CommunicationResult.Approved : CommunicationResult.Error;
     }
 }

@@ -457,7 +457,7 @@ namespace PinPadService.Models.VivaWalletResponce
 
 		public bool CanBeVoided => true;
 
-		public bool IsSucceed => true;
+		public bool IsSucceed => statusCode == VWalletrespCodeRespEnum._00;
 
 		public IMerchant Merchant => new MerchantStringResult(MerchantArgument(VWalletFieldResEnum.eftTidResp),
 																												MerchantArgument(VWalletFieldResEnum.defaulted),
