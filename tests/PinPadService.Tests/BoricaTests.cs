@@ -51,6 +51,25 @@ namespace PinPadService.Tests
         }
 
         [Fact]
+        public void MakePayment_WhileThePoolIsBusy_ReturnsTheAmount()
+        {
+            using var busy = new ManualResetEventSlim();
+            for (var i = 0; i < 32; i++)
+            {
+                ThreadPool.QueueUserWorkItem(_ => busy.Wait());
+            }
+
+            try
+            {
+                Assert.Equal(12.34m, Assert.IsType<BoricaPinPadAmountSucceedResponse>(this.service.MakePayment(12.34m)).Amount);
+            }
+            finally
+            {
+                busy.Set();
+            }
+        }
+
+        [Fact]
         public void MakePaymentWithCashBack_ReturnsAmountAndCashBack()
         {
             var payment = Assert.IsType<BoricaPinPadAmountCashBackSucceedResponse>(this.service.MakePaymentWithCashBack(20m, 5.5m));

@@ -13,7 +13,8 @@ namespace Common.Helpers
         private static readonly ConditionalWeakTable<object, Task> Running = new ConditionalWeakTable<object, Task>();
 
         /// <summary>
-        /// Runs the function with a time limit: false when it did not finish in time.
+        /// Runs the function on a thread of its own with a time limit: false when it did not finish in time,
+        /// so that the limit counts the wait on the line and not a wait for a free thread of the pool.
         /// A read that is still waiting on the line from a call that timed out is taken over, so that no second read runs beside it
         /// </summary>
         public static bool TimeoutFunc<T>(Func<T> func, int timeoutMs, out T result)
@@ -22,7 +23,7 @@ namespace Common.Helpers
             Task<T> task;
             lock (Running)
             {
-                task = Running.TryGetValue(owner, out var running) && running is Task<T> same && !same.IsCompleted ? same : Task.Run(func);
+                task = Running.TryGetValue(owner, out var running) && running is Task<T> same && !same.IsCompleted ? same : Task.Factory.StartNew(func, TaskCreationOptions.LongRunning);
                 Running.Remove(owner);
             }
 
