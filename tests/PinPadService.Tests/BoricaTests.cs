@@ -53,7 +53,7 @@ namespace PinPadService.Tests
         [Fact]
         public void MakePayment_WhileThePoolIsBusy_ReturnsTheAmount()
         {
-            using var busy = new ManualResetEventSlim();
+            var busy = new ManualResetEventSlim();
             for (var i = 0; i < 32; i++)
             {
                 ThreadPool.QueueUserWorkItem(_ => busy.Wait());
