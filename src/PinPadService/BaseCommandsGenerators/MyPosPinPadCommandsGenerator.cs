@@ -135,20 +135,18 @@ namespace PinPadService.BaseCommandsGenerators
             {
                 value += item.Value + "\r\n";
             }
-            var val = AddHeader(value);
-            var ret = System.Text.Encoding.GetEncoding(28591).GetBytes(val);
-            return ret;
+            return System.Text.Encoding.GetEncoding(28591).GetBytes(AddHeader(value));
         }
         private string AddHeader(string value)
         {
-            var fakeValue = "";
+            var header = "";
             var counter = "00" + (System.Text.Encoding.UTF8.GetByteCount(value) + 2).ToString("X");
             counter = counter.Substring(counter.Length - 4);
             for (var i = 0; i < counter.Length; i += 2)
             {
-                fakeValue += ((char)Convert.ToByte(counter.Substring(i, 2), 16)).ToString();
+                header += ((char)Convert.ToByte(counter.Substring(i, 2), 16)).ToString();
             }
-            return fakeValue + value;
+            return header + value;
         }
 
         public byte[][] Authorization(decimal amount)
