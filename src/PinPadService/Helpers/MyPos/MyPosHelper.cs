@@ -171,18 +171,18 @@ namespace PinPadService.Helpers.MyPos
         {
             var Property = new Dictionary<MyPosPropertyEnum, string>();
 
-            var s = System.Text.Encoding.Default.GetString(byteMess);
+            var text = System.Text.Encoding.Default.GetString(byteMess);
 
-            var b = s.Split(new string[] { "\r\n" }, StringSplitOptions.None);
+            var lines = text.Split(new string[] { "\r\n" }, StringSplitOptions.None);
 
-            foreach (var item in b)
+            foreach (var item in lines)
             {
                 if (item.Contains("="))
                 {
-                    var id = item.IndexOf('=');
-                    var title = item.Substring(0, id);
+                    var separatorIndex = item.IndexOf('=');
+                    var title = item.Substring(0, separatorIndex);
                     var key = (MyPosPropertyEnum)Enum.Parse(typeof(MyPosPropertyEnum), title);
-                    var value = item.Substring(id + 1, item.Length - title.Length - 1);
+                    var value = item.Substring(separatorIndex + 1, item.Length - title.Length - 1);
                     Property.Add(key, value);
                 }
             }
@@ -276,8 +276,7 @@ namespace PinPadService.Helpers.MyPos
             var messLength = new byte[2];
             Array.Copy(Message, 0, messLength, 0, 2);
             var length = BitConverter.ToString(messLength).Replace("-", "");
-            var intRes = Convert.ToInt32(length, 16);
-            return intRes;
+            return Convert.ToInt32(length, 16);
         }
     }
 }
