@@ -124,8 +124,8 @@ namespace PinPadService.BasePinPadServices
         {
             myPosHelper.InitProperty();
             pinPadCommunicator.Open();
-            var r = commandGenerator.GenericPinPadCommand(MyPosCommandEnum.GET_STATUS, myPosHelper.GenerateSID(""));
-            QueryPinPad(r[0]);
+            var getStatusRequest = commandGenerator.GenericPinPadCommand(MyPosCommandEnum.GET_STATUS, myPosHelper.GenerateSID(""));
+            QueryPinPad(getStatusRequest[0]);
             pinPadCommunicator.Close();
             return new Models.MyPos.MyPosTransactionResponce(myPosHelper.PurchaseProperty);
         }
