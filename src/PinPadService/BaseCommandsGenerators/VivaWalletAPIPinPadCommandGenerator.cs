@@ -69,8 +69,7 @@ namespace PinPadService.BaseCommandsGenerators
                     payload.maxInstalments = 0;
                     payload.tipAmount = 0;
 
-                    var val = JsonSerializer.Serialize(payload);
-                    return new byte[][] { encoding.GetBytes(val) };
+                    return new byte[][] { encoding.GetBytes(JsonSerializer.Serialize(payload)) };
                 case VWalletAPIPinPadCommandEnum.RefundTransaction:
                     break;
                 case VWalletAPIPinPadCommandEnum.RetrieveSessionById:

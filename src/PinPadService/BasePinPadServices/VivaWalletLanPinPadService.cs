@@ -56,9 +56,7 @@ namespace PinPadService.BasePinPadServices
 
             Write(commandGenerator.DoTransaction(amount, seqTxnNum)[0]);
 
-            VivaWalletTransactionResponce transactionResponce = VivaWalletResponce.CreateInstance<VivaWalletTransactionResponce>(Read(), VWalletPinPadCommandEnum.txSaleResponse);
-
-            return transactionResponce;
+            return VivaWalletResponce.CreateInstance<VivaWalletTransactionResponce>(Read(), VWalletPinPadCommandEnum.txSaleResponse);
         }
 
         public override bool HasPrinter => false;
