@@ -495,10 +495,10 @@ namespace PinPadService.Models.VivaWalletResponce
 
 		string MerchantArgument(VWalletFieldResEnum fieldResEnum)
 		{
-			var getValue = messageListResponce.FindAll(fa=>fa.TagField == fieldResEnum).FirstOrDefault();
+			var field = messageListResponce.FindAll(fa=>fa.TagField == fieldResEnum).FirstOrDefault();
 
-			if (getValue != null)
-				return getValue.Value;
+			if (field != null)
+				return field.Value;
 
 			return "";
 		}
