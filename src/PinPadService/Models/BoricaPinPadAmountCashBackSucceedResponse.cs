@@ -17,8 +17,7 @@ namespace PinPadService.Models
       {
         if (!cashBask.HasValue)
         {
-          var cashBackLong = Data[8].Convert();
-          cashBask = (decimal)cashBackLong / 100;
+          cashBask = (decimal)Data[8].Convert() / 100;
         }
         return cashBask.Value;
       }

@@ -68,8 +68,7 @@ namespace PinPadService.Models
       {
         if (!amount.HasValue)
         {
-          var amountLong = (decimal)Data[7].Convert();
-          amount = amountLong / 100;
+          amount = (decimal)Data[7].Convert() / 100;
         }
         return amount.Value;
       }

@@ -22,8 +22,7 @@ namespace PinPadService.Models
                 {
                     if (Data.ContainsKey(DskPinPadDataEnum.SecondaryAmount))
                     {
-                        var amountValue = (decimal)Data[DskPinPadDataEnum.SecondaryAmount].Convert();
-                        cashBask = amountValue / 100;
+                        cashBask = (decimal)Data[DskPinPadDataEnum.SecondaryAmount].Convert() / 100;
                     }
                     else
                     {

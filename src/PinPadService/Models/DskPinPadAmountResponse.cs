@@ -25,8 +25,7 @@ namespace PinPadService.Models
                 {
                     if (Data.ContainsKey(DskPinPadDataEnum.Amount))
                     {
-                        var amountValue = (decimal)Data[DskPinPadDataEnum.Amount].Convert();
-                        amount = amountValue / 100;
+                        amount = (decimal)Data[DskPinPadDataEnum.Amount].Convert() / 100;
                     }
                     else
                     {

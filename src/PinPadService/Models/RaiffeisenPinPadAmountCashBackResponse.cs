@@ -19,8 +19,7 @@ namespace PinPadService.Models
                 {
                     if (Data.ContainsKey(RaiffeisenPinPadDataEnum.SecondaryAmount))
                     {
-                        var data = (decimal)Data[RaiffeisenPinPadDataEnum.SecondaryAmount].Convert();
-                        cashBask = data / 100;
+                        cashBask = (decimal)Data[RaiffeisenPinPadDataEnum.SecondaryAmount].Convert() / 100;
                     }
                     else
                     {

@@ -20,8 +20,7 @@ namespace PinPadService.Models
                 {
                     if (Data.ContainsKey(RaiffeisenPinPadDataEnum.Amount))
                     {
-                        var data = (decimal)Data[RaiffeisenPinPadDataEnum.Amount].Convert();
-                        amount = data / 100;
+                        amount = (decimal)Data[RaiffeisenPinPadDataEnum.Amount].Convert() / 100;
                     }
                     else
                     {
