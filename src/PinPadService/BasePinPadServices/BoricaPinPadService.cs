@@ -185,8 +185,7 @@ namespace PinPadService.BasePinPadServices
                 this.Write(command);
             }
 
-            command = new byte[] { ACK };
-            this.Write(command);
+            this.Write(new byte[] { ACK });
 
             using (EventWaitHandle eventWaitHandle = new ManualResetEvent(false))
             {

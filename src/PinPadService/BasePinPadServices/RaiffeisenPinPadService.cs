@@ -195,9 +195,8 @@ namespace PinPadService.BasePinPadServices
             return (byte)result;
         }
 
-        private byte[] ExecuteCommand(byte[] commands)
+        private byte[] ExecuteCommand(byte[] command)
         {
-            var command = commands;
             var waiting = ResponseTimeout;
 
             for (var i = 0;; i++)
