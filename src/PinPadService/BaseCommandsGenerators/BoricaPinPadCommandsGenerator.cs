@@ -36,7 +36,7 @@ namespace PinPadService.BaseCommandsGenerators
         {
             return new[] {
                 GenerateCommand(BoricaPinPadCommandEnum.RequestApproval, ECR),
-                GenerateCommand(BoricaPinPadCommandEnum.EndDay, ECR.Merge((new byte[] { 0x43 }).Merge(Operator)))
+                GenerateCommand(BoricaPinPadCommandEnum.EndDay, ECR.Merge((new byte[] { (byte)BoricaPinPadFunctionEnum.EndDay }).Merge(Operator)))
             };
         }
 
@@ -76,7 +76,7 @@ namespace PinPadService.BaseCommandsGenerators
                 GenerateCommand(BoricaPinPadCommandEnum.RequestApproval, ECR),
                 GenerateCommand(
                     BoricaPinPadCommandEnum.SendAmount,
-                    ECR.Merge(new byte[]{ 0x31 }.Merge(amount.Convert()).Merge(CurrencyCode).Merge(Operator)))
+                    ECR.Merge(new byte[]{ (byte)BoricaPinPadFunctionEnum.Purchase }.Merge(amount.Convert()).Merge(CurrencyCode).Merge(Operator)))
             };
         }
 
