@@ -4,7 +4,7 @@ using System;
 
 namespace PinPadService.Extentions.Ingenico
 {
-    static class ConvertTob_ByteArrayExtantions
+    static class ConvertToByteArrayExtentions
     {
         internal static int Convert(this byte[] array)
         {
