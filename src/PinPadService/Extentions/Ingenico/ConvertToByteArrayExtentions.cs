@@ -12,8 +12,7 @@ namespace PinPadService.Extentions.Ingenico
             {
                 array = array.Merge(new byte[1]);
             }
-            int ss = BitConverter.ToInt32(array, 0);
-            return ss;
+            return BitConverter.ToInt32(array, 0);
         }
     }
 }

@@ -29,7 +29,6 @@ namespace PinPadService.Models.Ingenico
             for (int i = 0; i < source.Length; i++)
             {
                 byte[] tag = source[i].SubArray(0, 4);
-                string tttt = BitConverter.ToString(tag);
                 Array.Reverse(tag);
                 result.Add((IngenicoTagResponseEnum)BitConverter.ToInt32(tag, 0), source[i].SubArray(4, source[i].Length - 4));
             }
