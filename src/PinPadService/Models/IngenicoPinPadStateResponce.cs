@@ -24,13 +24,13 @@ namespace PinPadService.Models
       {
         if (!pedState.HasValue && Data.ContainsKey((IngenicoTagResponseEnum)TAG_ECR_PED_STATE))
         {
-          byte[] tmp3;
-          Data.TryGetValue((IngenicoTagResponseEnum)TAG_ECR_PED_STATE, out tmp3);
-          while (tmp3.Length < 4)
+          byte[] stateBytes;
+          Data.TryGetValue((IngenicoTagResponseEnum)TAG_ECR_PED_STATE, out stateBytes);
+          while (stateBytes.Length < 4)
           {
-            tmp3 = tmp3.Merge(new byte[1] { 0x00 });
+            stateBytes = stateBytes.Merge(new byte[1] { 0x00 });
           }
-          pedState = (TAG_ECR_PED_STATE_enum)BitConverter.ToInt32(tmp3,0);
+          pedState = (TAG_ECR_PED_STATE_enum)BitConverter.ToInt32(stateBytes,0);
         }
         return pedState.Value;
       }
