@@ -170,7 +170,7 @@ namespace PinPadService.BaseCommandsGenerators
         #region Purchase
         protected byte[] GenerateCommandValue(byte FormatConventions, int LengthValue, string Value)
         {
-            byte[] m = new byte[] { };
+            byte[] valueBytes = new byte[] { };
             switch (FormatConventions)
             {
                 case 0x00:
@@ -179,14 +179,14 @@ namespace PinPadService.BaseCommandsGenerators
                     if (!Value.Contains("."))
                         Value += "00";
                     else
-                        Value = Value.ToString().Replace(".", "");
+                        Value = Value.Replace(".", "");
                     while (Value.Length < LengthValue)
                         Value = 0 + Value;
 
                     for (int index = 0; index < LengthValue; index++)
-                        m = m.Merge(Encoding.ASCII.GetBytes(Value[index].ToString()));
+                        valueBytes = valueBytes.Merge(Encoding.ASCII.GetBytes(Value[index].ToString()));
 
-                    return m;
+                    return valueBytes;
 
                 case 0x02:
                     break;
@@ -209,7 +209,7 @@ namespace PinPadService.BaseCommandsGenerators
 
 
 
-            return m;
+            return valueBytes;
         }
         #endregion
 
