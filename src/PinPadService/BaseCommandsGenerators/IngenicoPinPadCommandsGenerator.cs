@@ -40,7 +40,7 @@ namespace PinPadService.BaseCommandsGenerators
                 //request transaction
                 RequestModels.Add(new TLVTagsModelRequest
                 {
-                    TypeMessage = 512,
+                    TypeMessage = (int)MessageTypeEnum.DoTransactionRequest,
                     TagValue = new byte[] { 0x00, 0x00, 0x02, 0x00 },
                     TagLength = 2,
                     TagFormat = 1,
@@ -49,7 +49,7 @@ namespace PinPadService.BaseCommandsGenerators
 
                 RequestModels.Add(new TLVTagsModelRequest
                 {
-                    TypeMessage = 512,
+                    TypeMessage = (int)MessageTypeEnum.DoTransactionRequest,
                     TagValue = new byte[] { 0x01, 0x00, 0x02, 0x00 },
                     TagLength = 12,
                     TagFormat = 1,
@@ -57,7 +57,7 @@ namespace PinPadService.BaseCommandsGenerators
 
                 RequestModels.Add(new TLVTagsModelRequest
                 {
-                    TypeMessage = 512,
+                    TypeMessage = (int)MessageTypeEnum.DoTransactionRequest,
                     TagValue = new byte[] { 0x05, 0x00, 0x02, 0x00 },
                     TagLength = 12,
                     TagFormat = 1,
@@ -65,7 +65,7 @@ namespace PinPadService.BaseCommandsGenerators
 
                 RequestModels.Add(new TLVTagsModelRequest
                 {
-                    TypeMessage = 512,
+                    TypeMessage = (int)MessageTypeEnum.DoTransactionRequest,
                     TagValue = new byte[] { 0x09, 0x00, 0x02, 0x00 },
                     TagLength = 1,
                     TagFormat = 1,
@@ -75,7 +75,7 @@ namespace PinPadService.BaseCommandsGenerators
                 //request settlment
                 RequestModels.Add(new TLVTagsModelRequest
                 {
-                    TypeMessage = 2048,
+                    TypeMessage = (int)MessageTypeEnum.DoSettlementRequest,
                     TagValue = new byte[] { 0x00, 0x00, 0x02, 0x00 },
                     TagLength = 2,
                     TagFormat = 1,
@@ -84,7 +84,7 @@ namespace PinPadService.BaseCommandsGenerators
 
                 RequestModels.Add(new TLVTagsModelRequest
                 {
-                    TypeMessage = 2048,
+                    TypeMessage = (int)MessageTypeEnum.DoSettlementRequest,
                     TagValue = new byte[] { 0x9D, 0x00, 0x02, 0x00 },
                     TagLength = 1,
                     TagFormat = 3,
@@ -117,7 +117,7 @@ namespace PinPadService.BaseCommandsGenerators
             }
 
 
-            TagListRequest = RequestTagsModels.FindAll(x => x.TypeMessage == 512);
+            TagListRequest = RequestTagsModels.FindAll(x => x.TypeMessage == (int)MessageTypeEnum.DoTransactionRequest);
 
             return new byte[1][] { GenerateCommand(IngenicoPinPadCommanEnum.TransactionStart, (GenerateCommand(0, MessageNumberTag.ToString(),
                                                                                                             (GenerateCommand(1, amount.ToString("F2", CultureInfo.InvariantCulture),
@@ -135,7 +135,7 @@ namespace PinPadService.BaseCommandsGenerators
             }
 
 
-            TagListRequest = RequestTagsModels.FindAll(x => x.TypeMessage == 512);
+            TagListRequest = RequestTagsModels.FindAll(x => x.TypeMessage == (int)MessageTypeEnum.DoTransactionRequest);
 
             return new byte[1][] { GenerateCommand(IngenicoPinPadCommanEnum.TransactionStart, (GenerateCommand(0, MessageNumberTag.ToString(),
                                                                                                             (GenerateCommand(1, amount.ToString("F2", CultureInfo.InvariantCulture),
@@ -148,7 +148,7 @@ namespace PinPadService.BaseCommandsGenerators
 
         public byte[][] EndDay()
         {
-            TagListRequest = RequestTagsModels.FindAll(x => x.TypeMessage == 2048);
+            TagListRequest = RequestTagsModels.FindAll(x => x.TypeMessage == (int)MessageTypeEnum.DoSettlementRequest);
             return new byte[1][] { GenerateCommand(IngenicoPinPadCommanEnum.DoSettlement,
                                                           GenerateCommand(0,MessageNumberTag.ToString(),
                                                                           GenerateCommand(1,"0x01"))) };
