@@ -122,7 +122,7 @@ namespace PinPadService.BaseCommandsGenerators
             return new byte[1][] { GenerateCommand(IngenicoPinPadCommanEnum.TransactionStart, (GenerateCommand(0, MessageNumberTag.ToString(),
                                                                                                             (GenerateCommand(1, amount.ToString("F2", CultureInfo.InvariantCulture),
                                                                                                             (GenerateCommand(2, amount.ToString("F2", CultureInfo.InvariantCulture),
-                                                                                                            GenerateCommand(3, 1.ToString())))))))) };
+                                                                                                            GenerateCommand(3, ((int)TransactionTypeEnum.Refund).ToString())))))))) };
         }
 
 
@@ -140,7 +140,7 @@ namespace PinPadService.BaseCommandsGenerators
             return new byte[1][] { GenerateCommand(IngenicoPinPadCommanEnum.TransactionStart, (GenerateCommand(0, MessageNumberTag.ToString(),
                                                                                                             (GenerateCommand(1, amount.ToString("F2", CultureInfo.InvariantCulture),
                                                                                                             (GenerateCommand(2, amount.ToString("F2", CultureInfo.InvariantCulture),
-                                                                                                            GenerateCommand(3, 0.ToString())))))))) };
+                                                                                                            GenerateCommand(3, ((int)TransactionTypeEnum.Sale).ToString())))))))) };
 
         }
 
