@@ -38,8 +38,8 @@ namespace PinPadService.Models.Inpas
         public string TerminalIdentification { get; set; }
         public string TransactionTypeName { get; set; } = "";
 
-        private decimal bo = new decimal();
-        public decimal CashBack { get => bo; set => bo = value; }
+        private decimal cashBack = new decimal();
+        public decimal CashBack { get => cashBack; set => cashBack = value; }
         public string[] States { get;  set ; }
     }
 }
