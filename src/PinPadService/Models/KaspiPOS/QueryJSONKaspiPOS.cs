@@ -13,11 +13,10 @@ namespace PinPadService.Models.KaspiPOS
     {
         internal static KaspiPOSModelRes.Status? DeserializeStatus(byte[] response)
         {
-            var st = Encoding.UTF8.GetString(response);
+            var json = Encoding.UTF8.GetString(response);
             try
             {
-                KaspiPOSModelRes.Status result = JsonSerializer.Deserialize<KaspiPOSModelRes.Status>(st);
-                return result;
+                return JsonSerializer.Deserialize<KaspiPOSModelRes.Status>(json);
             }
             catch
             {
@@ -34,11 +33,10 @@ namespace PinPadService.Models.KaspiPOS
 
         internal static KaspiPOSModelRes.Payment? DeserializePayment(byte[] response)
         {
-            var st = Encoding.UTF8.GetString(response);
+            var json = Encoding.UTF8.GetString(response);
             try
             {
-                KaspiPOSModelRes.Payment result = JsonSerializer.Deserialize<KaspiPOSModelRes.Payment>(st);
-                return result;
+                return JsonSerializer.Deserialize<KaspiPOSModelRes.Payment>(json);
             }
             catch
             {
