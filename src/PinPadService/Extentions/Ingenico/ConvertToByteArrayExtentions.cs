@@ -4,7 +4,7 @@ using System;
 
 namespace PinPadService.Extentions.Ingenico
 {
-    static class ConvertTob_ByteArrayExtantions
+    static class ConvertToByteArrayExtentions
     {
         internal static int Convert(this byte[] array)
         {
@@ -12,8 +12,7 @@ namespace PinPadService.Extentions.Ingenico
             {
                 array = array.Merge(new byte[1]);
             }
-            int ss = BitConverter.ToInt32(array, 0);
-            return ss;
+            return BitConverter.ToInt32(array, 0);
         }
     }
 }
