@@ -130,7 +130,7 @@ namespace PinPadService.BasePinPadServices
                             "CARD READER -> EXT DEVICE",
                              "TRANSACTION"
                         });
-                    transactions.Add((ITransaction)transactionResult);
+                    transactions.Add(transactionResult);
                     recordEnum = TransactionRecordEnum.Next;
                 }
                 catch (PinPadNoDataError)
@@ -139,8 +139,7 @@ namespace PinPadService.BasePinPadServices
                 }
             }
 
-            var result = transactions.ToArray();
-            return result;
+            return transactions.ToArray();
         }
 
         public override IBaseTransaction GetLastTransaction()
@@ -213,8 +212,7 @@ namespace PinPadService.BasePinPadServices
                     "LAST TRANSACTION"
                 });
 
-            var result = DatecsPinPadResponse.CreateInstance<DatecsPinPadTransactionResponse>(response);
-            return result;
+            return DatecsPinPadResponse.CreateInstance<DatecsPinPadTransactionResponse>(response);
         }
 
         public override IBaseTransaction StartAuthorization(decimal amount)
@@ -297,8 +295,7 @@ namespace PinPadService.BasePinPadServices
                     "LAST TRANSACTION"
                 });
 
-            var result = DatecsPinPadResponse.CreateInstance<DatecsPinPadTransactionResponse>(response);
-            return result;
+            return DatecsPinPadResponse.CreateInstance<DatecsPinPadTransactionResponse>(response);
         }
 
         public override IBaseTransaction VoidAuthorization(
@@ -386,8 +383,7 @@ namespace PinPadService.BasePinPadServices
                     "LAST TRANSACTION"
                 });
 
-            var result = DatecsPinPadResponse.CreateInstance<DatecsPinPadTransactionResponse>(response);
-            return result;
+            return DatecsPinPadResponse.CreateInstance<DatecsPinPadTransactionResponse>(response);
         }
 
         public override IBaseTransaction FinishAuthorization(
@@ -475,8 +471,7 @@ namespace PinPadService.BasePinPadServices
                     "LAST TRANSACTION"
                 });
 
-            var result = DatecsPinPadResponse.CreateInstance<DatecsPinPadTransactionResponse>(response);
-            return result;
+            return DatecsPinPadResponse.CreateInstance<DatecsPinPadTransactionResponse>(response);
         }
 
         public override IBaseTransaction MakePayment(decimal amount)
@@ -559,8 +554,7 @@ namespace PinPadService.BasePinPadServices
                     "LAST TRANSACTION"
                 });
 
-            var result = DatecsPinPadResponse.CreateInstance<DatecsPinPadTransactionResponse>(response);
-            return result;
+            return DatecsPinPadResponse.CreateInstance<DatecsPinPadTransactionResponse>(response);
         }
 
         public override IBaseTransaction VoidPayment(decimal amount, string referenceNumber, string authorizationCode)
@@ -643,8 +637,7 @@ namespace PinPadService.BasePinPadServices
                     "LAST TRANSACTION"
                 });
 
-            var result = DatecsPinPadResponse.CreateInstance<DatecsPinPadTransactionResponse>(response);
-            return result;
+            return DatecsPinPadResponse.CreateInstance<DatecsPinPadTransactionResponse>(response);
         }
 
         public override IBaseTransaction MakePayment(decimal amount, decimal tip)
@@ -727,8 +720,7 @@ namespace PinPadService.BasePinPadServices
                     "LAST TRANSACTION"
                 });
 
-            var result = DatecsPinPadResponse.CreateInstance<DatecsPinPadTransactionResponse>(response);
-            return result;
+            return DatecsPinPadResponse.CreateInstance<DatecsPinPadTransactionResponse>(response);
         }
 
         public override IBaseTransaction MakePaymentWithCashBack(decimal amount, decimal cashBack)
@@ -811,8 +803,7 @@ namespace PinPadService.BasePinPadServices
                     "LAST TRANSACTION"
                 });
 
-            var result = DatecsPinPadResponse.CreateInstance<DatecsPinPadTransactionResponse>(response);
-            return result;
+            return DatecsPinPadResponse.CreateInstance<DatecsPinPadTransactionResponse>(response);
         }
 
         public override IBaseTransaction VoidPaymentWithCashBack(decimal amount, decimal cashBack, string referenceNumber, string authorizationCode)
@@ -895,8 +886,7 @@ namespace PinPadService.BasePinPadServices
                     "LAST TRANSACTION"
                 });
 
-            var result = DatecsPinPadResponse.CreateInstance<DatecsPinPadTransactionResponse>(response);
-            return result;
+            return DatecsPinPadResponse.CreateInstance<DatecsPinPadTransactionResponse>(response);
         }
 
         public override IBaseTransaction MakePaymentWithCashBack(decimal amount, decimal cashBack, decimal tip)
@@ -979,8 +969,7 @@ namespace PinPadService.BasePinPadServices
                     "LAST TRANSACTION"
                 });
 
-            var result = DatecsPinPadResponse.CreateInstance<DatecsPinPadTransactionResponse>(response);
-            return result;
+            return DatecsPinPadResponse.CreateInstance<DatecsPinPadTransactionResponse>(response);
         }
 
         public override IBaseTransaction TestBankConnection()
@@ -1063,8 +1052,7 @@ namespace PinPadService.BasePinPadServices
                     "LAST TRANSACTION"
                 });
 
-            var result = DatecsPinPadResponse.CreateInstance<DatecsPinPadTransactionResponse>(response);
-            return result;
+            return DatecsPinPadResponse.CreateInstance<DatecsPinPadTransactionResponse>(response);
         }
 
         public override void Disconnect()
@@ -1267,8 +1255,7 @@ namespace PinPadService.BasePinPadServices
 
         protected void QueryPinPad(byte[] command, params string[] debugPurpose)
         {
-            var data = new byte[command.Length];
-            data = command.ToArray();
+            var data = command.ToArray();
             this.lastcommand = data;
             DebugHelper.Print(data, debugPurpose);
             this.Write(command);
