@@ -1097,8 +1097,8 @@ namespace PinPadService.BasePinPadServices
                 var responseBase = DatecsPinPadResponse.CreateInstance<DatecsPinPadResponse>(response);
                 if (responseBase.IsExternalInternetEvent)
                 {
-                    var compute = DatecsPinPadResponse.CreateInstance<DatecsPinPadExternalInternetResponse>(response);
-                    switch (compute.Subevent)
+                    var responseExternalInternet = DatecsPinPadResponse.CreateInstance<DatecsPinPadExternalInternetResponse>(response);
+                    switch (responseExternalInternet.Subevent)
                     {
                         case DatecsExternalInternetSubeventEnum.Open:
                             var responseOpenSocket =
@@ -1241,11 +1241,11 @@ namespace PinPadService.BasePinPadServices
 
         protected virtual void CloseCommunication()
         {
-            var close = !this.boricaCommunicator.Close();
-            this.isOpen = close;
-            this.WriteToLog(nameof(this.boricaCommunicator.Close), close, TypeCommunicationEnum.Port);
+            var stillOpen = !this.boricaCommunicator.Close();
+            this.isOpen = stillOpen;
+            this.WriteToLog(nameof(this.boricaCommunicator.Close), stillOpen, TypeCommunicationEnum.Port);
             this.QueryPinPad(
-                this.commandGenerator.CloseConfirm(!close).First(),
+                this.commandGenerator.CloseConfirm(!stillOpen).First(),
                 new[]
                 {
                     "EXT DEVICE -> CARD READER",
