@@ -117,8 +117,8 @@ namespace PinPadService.Models
           }
           else
           {
-            var tmp = internalData[BoricaTransactionEnum.ServerLanIp];
-            serverLanIp = $"{tmp[0]}.{tmp[1]}.{tmp[2]}.{tmp[3]}";
+            var lanIpBytes = internalData[BoricaTransactionEnum.ServerLanIp];
+            serverLanIp = $"{lanIpBytes[0]}.{lanIpBytes[1]}.{lanIpBytes[2]}.{lanIpBytes[3]}";
           }
         }
         return serverLanIp;
