@@ -155,8 +155,7 @@ namespace PinPadService.Models
 
     protected int Convert(byte source)
     {
-      var tmpResult = source.ToString("X");
-      return Int32.Parse(tmpResult);
+      return Int32.Parse(source.ToString("X"));
     }
 
   }
