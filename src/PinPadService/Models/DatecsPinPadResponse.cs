@@ -77,7 +77,7 @@ namespace PinPadService.Models
     {
       get
       {
-        return this.binaryResponse.Length - this.DataLength == 6 && this.binaryResponse[this.binaryResponse.Length - 1] == this.crc;
+        return this.binaryResponse.Length - this.DataLength == MinResponseLength && this.binaryResponse[this.binaryResponse.Length - 1] == this.crc;
       }
     }
     public int DataLength { get; private set; }
