@@ -77,7 +77,7 @@ namespace PinPadService.Models
     {
       get
       {
-        return this.binaryResponse.Length - this.DataLength == 6 && this.binaryResponse[this.binaryResponse.Length - 1] == this.crc;
+        return this.binaryResponse.Length - this.DataLength == MinResponseLength && this.binaryResponse[this.binaryResponse.Length - 1] == this.crc;
       }
     }
     public int DataLength { get; private set; }
@@ -155,8 +155,7 @@ namespace PinPadService.Models
 
     protected int Convert(byte source)
     {
-      var tmpResult = source.ToString("X");
-      return Int32.Parse(tmpResult);
+      return Int32.Parse(source.ToString("X"));
     }
 
   }
