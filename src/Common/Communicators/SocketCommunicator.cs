@@ -23,7 +23,7 @@ namespace Common.Communicators
             }
             catch (SocketException)
             {
-                this.client = null;
+                this.Close();
                 return false;
             }
         }

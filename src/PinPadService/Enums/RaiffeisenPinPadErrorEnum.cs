@@ -25,7 +25,7 @@ namespace PinPadService.Enums
         Busy,
         [Display("strGeneralError")]
         GeneralError = 0x58,
-        [Display("strInvalidSequanceNumber")]
+        [Display("strInvalidMessageNumber")]
         InvalidMessageNumber = 0x64,
         [Display("strInvalidSequanceNumber")]
         InvalidSequanceNumber = 0x65,

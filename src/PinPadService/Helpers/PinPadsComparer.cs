@@ -15,7 +15,7 @@ namespace PinPadService.Helpers
         {
             if (pinPadX == null || pinPadY == null)
             {
-                return 0;
+                return pinPadX == null ? (pinPadY == null ? 0 : -1) : 1;
             }
             else
                 return pinPadX.Name.CompareTo(pinPadY.Name);

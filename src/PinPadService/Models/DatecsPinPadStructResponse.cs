@@ -115,10 +115,11 @@ namespace PinPadService.Models
             {
                 if (states == null)
                 {
-                    states = new List<string>(base.States)
+                    states = new List<string>(base.States);
+                    if (InternalTransactionState != DatecsPinPadErrorEnum.NoError)
                     {
-                        EnumHelper<DatecsPinPadErrorEnum>.GetName(InternalTransactionState)
-                    };
+                        states.Add(EnumHelper<DatecsPinPadErrorEnum>.GetName(InternalTransactionState));
+                    }
                 }
 
                 return states.ToArray();

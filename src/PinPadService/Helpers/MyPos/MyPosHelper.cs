@@ -57,7 +57,7 @@ namespace PinPadService.Helpers.MyPos
                     else
                         while (!IsFinishChek)
                         {
-                            if (allLength < BufferResponse.Count)
+                            if (BufferResponse.Count - allLength >= 2)
                             {
                                 byte[] ChekBuff = new byte[BufferResponse.Count - allLength];
                                 Array.Copy(BufferResponse.ToArray(), allLength, ChekBuff, 0, BufferResponse.Count - allLength);

@@ -63,6 +63,7 @@ namespace PinPadService.Models.Ingenico
             binaryResponse = new byte[DataLength]; //создали массив для хранения данных
             Array.Copy(response, 8, binaryResponse, 0, DataLength); //перепечатали туда данные
             BinaryData = new byte[DataLength];
+            Array.Copy(response, 8, BinaryData, 0, DataLength);
             SeparatedBinaryData = Split(binaryResponse); //Разделили
             Data = GetData(SeparatedBinaryData);
         }

@@ -539,7 +539,7 @@ namespace PinPadService.Models.VivaWalletResponce
 
 				if (convertor.CanConvertFrom(type))
 				{
-					return (T)convertor.ConvertFrom(type);
+					return (T)convertor.ConvertFrom(value);
 				}
 			}
 
